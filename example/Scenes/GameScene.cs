@@ -1,0 +1,9 @@
+using UnityEngine;
+
+// Builds the scene's objects, as the Unity scene would hold them.
+public static class GameScene
+{
+	public static void Build()
+	{
+	}
+}

@@ -1,0 +1,6 @@
+public enum BossRewardState
+{
+	MovingMid,
+	InMid,
+	MovingEnd,
+}

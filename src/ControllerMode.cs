@@ -1,0 +1,6 @@
+public enum ControllerMode
+{
+	Touch,
+	Tilt,
+	Accelerometer = Tilt,
+}

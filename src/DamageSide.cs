@@ -1,0 +1,5 @@
+public enum DamageSide
+{
+	Left,
+	Right,
+}

@@ -1,0 +1,7 @@
+public enum GameState
+{
+	Playing,
+	Paused,
+	Countdown,
+	Over,
+}

@@ -1,0 +1,4 @@
+public enum GaragePanel
+{
+	Plane,
+}

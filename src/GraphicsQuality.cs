@@ -1,0 +1,6 @@
+public enum GraphicsQuality
+{
+	Low,
+	Medium,
+	High,
+}

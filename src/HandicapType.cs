@@ -1,0 +1,6 @@
+public enum HandicapType
+{
+	None,
+	Terrain,
+	Rock,
+}

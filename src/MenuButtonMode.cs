@@ -1,0 +1,7 @@
+public enum MenuButtonMode
+{
+	Ready,
+	Animating,
+	Normal = Ready,
+	Enabled = Ready,
+}

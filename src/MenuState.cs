@@ -1,0 +1,8 @@
+public enum MenuState
+{
+	MainMenu,
+	DifficultyMenu,
+	GarageMenu,
+	ControlsMenu,
+	FreeCoinsMenu,
+}

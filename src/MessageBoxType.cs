@@ -1,0 +1,8 @@
+public enum MessageBoxType
+{
+	Info,
+	Tutorial,
+	CalibrateAndGo,
+	PopupIAPRequest,
+	PopupIAPResult,
+}

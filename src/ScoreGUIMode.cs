@@ -1,0 +1,6 @@
+public enum ScoreGUIMode
+{
+	None,
+	Double,
+	Half,
+}

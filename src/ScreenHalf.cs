@@ -1,0 +1,5 @@
+public enum ScreenHalf
+{
+	ScreenLeft,
+	ScreenRight,
+}

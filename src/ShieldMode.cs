@@ -1,0 +1,8 @@
+public enum ShieldMode
+{
+	NoShield,
+	AutoPilot,
+	Invulnerable,
+	DoubleScore,
+	HalfScore,
+}

@@ -1,0 +1,7 @@
+public enum TargetScoreGUIMode
+{
+	OutScreen,
+	MovingIn,
+	InScreen,
+	MovingOut,
+}
