@@ -42,8 +42,8 @@ public class PopupIAPManager : MonoBehaviour
         targetClass = tClass;
         targetMethod = tMethod;
 
-        // Only one store request may be in flight at a time.
-        if (TPIAPManager.requestState != IAPRequestState.None)
+        // Only one purchase may be in flight at a time.
+        if (TPIAPManager.purchaseState != IAPPurchaseState.PurchaseAvailable)
         {
             ShowCoinFailMessage();
             return;
@@ -103,7 +103,7 @@ public class PopupIAPManager : MonoBehaviour
         targetClass = tClass;
         targetMethod = tMethod;
 
-        if (TPIAPManager.requestState != IAPRequestState.None)
+        if (TPIAPManager.purchaseState != IAPPurchaseState.PurchaseAvailable)
         {
             ShowGemFailMessage();
             return;

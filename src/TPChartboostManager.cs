@@ -1,5 +1,6 @@
 using UnityEngine;
 
+public delegate void ChartboostCachedMoreAppsHandler();
 
 /// <summary>
 /// Static wrapper around Chartboost. All interstitials use one named location.

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using Prime31;
 using UnityEngine;
 
+public delegate void FBSessionOpenedHandler();
+public delegate void FBFailedHandler();
 
 /// <summary>
 /// Facebook login state machine. A player counts as logged in only when the server reports the

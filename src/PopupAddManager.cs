@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class PopupAddManager
+{
+	public static void ShowPopupAd(PopupAddType type)
+	{
+		if (Globals.playerStats.hasPermanentRemoveAds)
+			return;
+
+		if (TPAdmobManager.HasCachedInsterstitial())
+		{
+			TPAdmobManager.ShowInterstitial();
+			TPAdmobManager.RequestInterstitial(false);
+		}
+		else if (TPChartboostManager.HasCachedInterstitial())
+		{
+			TPChartboostManager.DisplayAd();
+			TPChartboostManager.CacheInterstitial();
+		}
+	}
+}

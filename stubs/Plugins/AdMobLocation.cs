@@ -1,0 +1,2 @@
+// Stand-in for the AdMob plug-in's banner positions.
+public enum AdMobLocation { TopCenter }

@@ -1,0 +1,63 @@
+// Stands in for the Unity engine: built-in components and assets (no rendering, no sound).
+namespace UnityEngine
+{
+	public class Camera : Behaviour
+	{
+		public float fieldOfView = 60;
+		// The active, enabled camera tagged MainCamera.
+		public static Camera main { get { return Engine.MainCamera(); } }
+	}
+
+	public class Light : Behaviour
+	{
+		public float intensity = 1;
+		public Color color = Color.white;
+	}
+
+	public class Renderer : Behaviour
+	{
+		public Bounds bounds;
+	}
+
+	public class Collider : Behaviour
+	{
+		public bool isTrigger;
+	}
+
+	// A sphere of radius at its object's position; overlaps begin OnTriggerEnter (see Engine).
+	public class SphereCollider : Collider
+	{
+		public float radius = 0.5f;
+	}
+
+	public class ParticleSystem : Component
+	{
+		public bool isPlaying;
+		public bool enableEmission = true;
+		public void Play() { isPlaying = true; }
+		public void Stop() { isPlaying = false; }
+	}
+
+	public class AudioClip : Object { }
+
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public float volume = 1, pitch = 1;
+		public bool mute, loop, isPlaying;
+		public void Play() { isPlaying = true; }
+		public void Stop() { isPlaying = false; }
+		public void Pause() { isPlaying = false; }
+		public void PlayOneShot(AudioClip clip) { }
+	}
+
+	public class Texture : Object
+	{
+		public int width, height;
+	}
+
+	public class Texture2D : Texture
+	{
+		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+	}
+}

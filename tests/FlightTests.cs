@@ -1,0 +1,234 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class FlightTests
+{
+	static HandicapPoolManager Pool() { return GameObject.Find("Main Manager").GetComponent<HandicapPoolManager>(); }
+	static Transform Plane() { return GameObject.FindGameObjectWithTag("Plane" + Globals.selectedPlane.index).transform; }
+	static InGameInputManager Input() { return GameObject.Find("Input Manager").GetComponent<InGameInputManager>(); }
+	static LandscapeManager Land() { return GameObject.Find("Landscape Manager").GetComponent<LandscapeManager>(); }
+
+	static void Until(string scene)
+	{
+		for (int i = 0; i < 3000 && Application.loadedLevelName != scene; i++) Engine.Frame();
+		Assert.Equal(scene, Application.loadedLevelName);
+	}
+
+	// A fresh program in a run, with the tutorials already seen so no message box pauses it.
+	static void StartRun()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "flight-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		Host.Out = TextWriter.Null;
+		Host.Boot(dir);
+		Until("menuScene");
+		TutorialManager t = Globals.tutorialManager;
+		t.shownPutFingerTutorial = t.shownMoveHorizontalTutorial = t.shownMoveVerticalTutorial = t.shownBossTutorial = t.shownBossTutorial2 = true;
+		Utility.StartGame();
+		Until("gameScene");
+		Engine.Frames(5);
+	}
+
+	// Takes a free pooled obstacle and puts it at an offset from the plane.
+	static GameObject PutAhead(string tag, Vector3 offset)
+	{
+		GameObject go = Pool().GetHandicapList(tag).Find(h => !h.activeSelf);
+		go.transform.position = Plane().position + offset;
+		go.SetActive(true);
+		return go;
+	}
+
+	static int ActiveCount(System.Collections.Generic.List<GameObject> list) { return list.FindAll(g => g.activeSelf).Count; }
+
+	[Fact]
+	public void TouchJoystickFireAndTiltSteerThePlane()
+	{
+		StartRun();
+		InGameInputManager input = Input();
+		float z = Plane().position.z;
+		Host.Run("touch 900 360");
+		Engine.Frames(2);
+		Host.Run("touch 1100 360");
+		Engine.Frames(60);
+		Assert.True(input.screenJoystickTouched);
+		Assert.False(input.screenFireTouched);
+		Assert.Equal(1f, input.horizontalTilt, 3);
+		// Right of a plane heading +x is -z.
+		Assert.True(Plane().position.z < z - 10f);
+
+		Host.Run("touch 200 360");
+		Engine.Frames(1);
+		Assert.True(input.screenFireTouched);
+		Assert.False(input.screenJoystickTouched);
+		Host.Run("release");
+		Engine.Frames(1);
+		Assert.False(input.screenFireTouched);
+
+		ControlSettings c = Globals.controlSettings;
+		c.horizontalControllerMode = c.verticalControllerMode = ControllerMode.Accelerometer;
+		c.calibrationOffsetX = 0.1f;
+		c.verticalInvert = true;
+		float y = Plane().position.y;
+		Host.Run("tilt 0.2 0.1");
+		Engine.Frames(30);
+		// (0.2 - 0.1) × 3 over the sensitivity coefficient 0.65.
+		Assert.Equal(0.3f / 0.65f, input.horizontalTilt, 3);
+		Assert.Equal(-0.3f / 0.65f, input.verticalTilt, 3);
+		Assert.True(Plane().position.y < y - 1f);
+	}
+
+	[Fact]
+	public void TerrainStreamsAheadAndObstaclesFillItsSlotsWithinTheBudget()
+	{
+		StartRun();
+		LandscapeManager land = Land();
+		GameObject first = land.lastTerrain;
+		Assert.True(first.transform.position.x > Plane().position.x);
+		Assert.Equal(150f, first.transform.FindChild("Center").localPosition.z, 3);
+
+		// The second piece (difficulty 1) holds one rock; its obstacles go back once the fourth is laid.
+		Engine.Frames(60 * 5);
+		Assert.False(first == land.lastTerrain);
+		Assert.Equal(300f, land.currentTerrainEnterPosition.x, 1);
+		Assert.Equal(1f, Cost(300f, 600f));
+		Engine.Frames(60 * 5);
+		Assert.False(first.activeSelf);
+		Assert.Equal(0f, Cost(300f, 600f));
+		// Every obstacle on the newest piece fits the budget its difficulty gave.
+		float x0 = land.lastTerrain.transform.position.x, cost = Cost(x0, x0 + 300f);
+		Assert.True(cost > 0f && cost <= (Globals.gameStats.difficulty - 1) * 1.2f);
+	}
+
+	// The difficulty of the active obstacles between two x positions.
+	static float Cost(float x0, float x1)
+	{
+		float cost = 0f;
+		foreach (string tag in new[] { "Rock", "Turret", "Helicopter" })
+			foreach (GameObject h in Pool().GetHandicapList(tag))
+				if (h.activeSelf && h.transform.position.x >= x0 && h.transform.position.x < x1)
+					cost += h.GetComponent<ObjectProperties>().difficultyLevel;
+		return cost;
+	}
+
+	[Fact]
+	public void CameraMagnetsPullTheCameraCapped()
+	{
+		StartRun();
+		Globals.gameState = GameState.Paused;
+		Transform magnet = Land().lastTerrain.transform.FindChild("CamMagnets").GetChild(0);
+		Plane().position = magnet.position + new Vector3(-5f, -2f, 3f);
+		Engine.Frames(120);
+		Vector3 pull = Camera.main.transform.position - (Plane().position + new Vector3(-30f, 8f, 0f));
+		// The pull is up and sideways toward the magnet, capped at 60 × 0.1.
+		Assert.Equal(6f, pull.magnitude, 1);
+		Assert.True(pull.y > 0f && Mathf.Sign(pull.z) == Mathf.Sign(magnet.position.z - Plane().position.z));
+	}
+
+	[Fact]
+	public void ObstaclesDamageAlternateSidesAndTerrainKills()
+	{
+		StartRun();
+		PutAhead("Rock", new Vector3(20f, 0f, 0f));
+		Engine.Frames(30);
+		// 50 damage × 0.8 on easy, left first, taken by the armor.
+		Assert.Equal(40f, Globals.selectedPlane.damageLeft, 3);
+		Assert.Equal(60f, Globals.selectedPlane.currentArmor, 3);
+		PutAhead("Rock", new Vector3(20f, 0f, 0f));
+		Engine.Frames(30);
+		Assert.Equal(40f, Globals.selectedPlane.damageRight, 3);
+
+		Plane().GetComponent<PlaneMover>().strafeDist = 60f;
+		Engine.Frames(5);
+		Assert.Equal(HandicapType.Terrain, Globals.lastCollidedHandicap);
+		Assert.False(Globals.selectedPlane.isAlive);
+		Assert.Equal(GameState.Over, Globals.gameState);
+	}
+
+	[Fact]
+	public void HitsAreIgnoredUnderAutoPilotAndTheSaveMeGrace()
+	{
+		StartRun();
+		Globals.selectedPlane.shieldMode = ShieldMode.AutoPilot;
+		PutAhead("Rock", new Vector3(30f, 0f, 0f));
+		Engine.Frames(30);
+		Globals.gameStats.isNewlyReseted = true;
+		Globals.selectedPlane.shieldMode = ShieldMode.NoShield;
+		PutAhead("Rock", new Vector3(20f, 0f, 0f));
+		Engine.Frames(30);
+		Assert.Equal(0f, Globals.selectedPlane.damageLeft + Globals.selectedPlane.damageRight);
+		// Both end by themselves after a few seconds.
+		Engine.Frames(60 * 6);
+		Assert.False(Globals.gameStats.isNewlyReseted);
+	}
+
+	[Fact]
+	public void TurretLeadsAndRecyclesItsShellsAndHelicopterSoundsOnce()
+	{
+		StartRun();
+		GameObject turret = PutAhead("Turret", new Vector3(600f, 0f, 40f));
+		Engine.Frames(15);
+		GameObject shell = Pool().turretAmmoPool.Find(a => a.activeSelf);
+		Vector3 reference = turret.transform.FindChild("Reference").position;
+		// Aimed ahead of the plane, not at it.
+		Assert.True(shell.transform.forward.x > (Plane().position - reference).normalized.x);
+		Engine.Frames(60 * 5);
+		Assert.Equal(15, ActiveCount(Pool().turretAmmoPool));
+
+		AudioSource sound = (AudioSource)typeof(AudioManager).GetField("helicopter", BindingFlags.NonPublic | BindingFlags.Instance)
+			.GetValue(GameObject.Find("Audio Manager").GetComponent<AudioManager>());
+		PutAhead("Helicopter", new Vector3(120f, 0f, 20f));
+		Engine.Frames(30);
+		Assert.False(sound.isPlaying);
+		Engine.Frames(60);
+		Assert.True(sound.isPlaying);
+		sound.Stop();
+		Engine.Frames(30);
+		Assert.False(sound.isPlaying);
+	}
+
+	[Fact]
+	public void HeldFireKillsTheBossAndPaysGemsAfterTheFlyIn()
+	{
+		StartRun();
+		int gems = Globals.playerStats.totalGems;
+		Globals.gameStats.isInBossMode = true;
+		Engine.Frames(2);
+		Assert.True(GameObject.Find("panelBoss").activeSelf);
+		GameObject boss = Pool().bossPool[0];
+		Assert.True(boss.activeSelf);
+		Assert.InRange(Vector3.Distance(boss.transform.position, Plane().position), 105f, 111f);
+
+		Host.Run("touch 200 360");
+		Engine.Frames(3);
+		Assert.Fail(Pool().planeAmmoPoolIndex + " " + Globals.selectedPlane.isAlive + " " + Globals.gameStats.isInBossMode + " " + Input().screenFireTouched + " " + Globals.gameState + " " + Time.timeScale + " " + Pool().planeAmmoPool.Count + " " + Pool().planeAmmoPool[0].transform.position + string.Join(";", Engine.Errors));
+		Assert.Equal(2, ActiveCount(Pool().planeAmmoPool));
+		UISlider bar = GameObject.Find("progBossHealth").GetComponent<UISlider>();
+		Engine.Frames(120);
+		Assert.True(bar.value < 1f);
+		Engine.Frames(60 * 6);
+		Assert.False(Globals.gameStats.isInBossMode);
+		Assert.Equal(1, Globals.gameStats.killedBossCount);
+		Assert.Equal(0f, bar.value);
+		Engine.Frames(60 * 3);
+		Assert.Equal(gems + 1, Globals.playerStats.totalGems);
+		Assert.Equal(1, Globals.gameStats.pickedGem);
+	}
+
+	[Fact]
+	public void DeathInBossModePaysNothing()
+	{
+		StartRun();
+		int gems = Globals.playerStats.totalGems;
+		Globals.gameStats.isInBossMode = true;
+		Engine.Frames(60);
+		Globals.selectedPlane.isAlive = false;
+		Engine.Frames(60 * 4);
+		Assert.Equal(GameState.Over, Globals.gameState);
+		Assert.False(Globals.gameStats.isInBossMode);
+		Assert.Equal(0, Globals.gameStats.killedBossCount);
+		Assert.Equal(gems, Globals.playerStats.totalGems);
+	}
+}

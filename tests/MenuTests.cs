@@ -1,0 +1,358 @@
+using System;
+using System.IO;
+using Prime31;
+using UnityEngine;
+using Xunit;
+
+public class MenuTests
+{
+	static string dir;
+
+	static void Boot(bool fresh = true, Action beforeMenu = null)
+	{
+		if (fresh)
+		{
+			dir = Path.Combine(Path.GetTempPath(), "menu-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+		}
+		Host.Out = TextWriter.Null;
+		Host.Boot(dir);
+		if (beforeMenu != null) beforeMenu();
+		Until("menuScene");
+	}
+
+	static void Until(string scene)
+	{
+		for (int i = 0; i < 3000 && Application.loadedLevelName != scene; i++) Engine.Frame();
+		Assert.Equal(scene, Application.loadedLevelName);
+		Engine.Frames(60);
+	}
+
+	// Clicks, then lets the panels move and the moved-out ones be hidden.
+	static string Click(string name)
+	{
+		string printed = Host.Run("click " + name);
+		Engine.Frames(150);
+		Assert.Empty(Engine.Errors);
+		return printed;
+	}
+
+	static bool Active(string name) { return GameObject.Find(name) != null; }
+
+	static T Get<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
+
+	static string Text(string name) { return Get<UILabel>(name).text; }
+
+	static void Drag(float fromX, float toX, int holdFrames)
+	{
+		Host.Run("touch " + fromX + " 360");
+		Engine.Frames(holdFrames);
+		Host.Run("touch " + toX + " 360");
+		Engine.Frames(2);
+		Host.Run("release");
+		Engine.Frames(60);
+	}
+
+	[Fact]
+	public void MainMenuButtonsOpenTheirPanelsAndBackReturns()
+	{
+		Boot();
+		string[,] pairs = { { "btnPlay", "panelDifficulty" }, { "btnGarage", "panelGarage" }, { "btnControls", "panelControls" }, { "btnFreeCoins", "panelFreeCoins" } };
+		for (int i = 0; i < pairs.GetLength(0); i++)
+		{
+			Click(pairs[i, 0]);
+			Assert.True(Active(pairs[i, 1]));
+			Assert.False(Active("panelMainMenu"));
+			Host.Run("key Escape");
+			Engine.Frames(150);
+			Assert.False(Active(pairs[i, 1]));
+			Assert.True(Active("panelMainMenu"));
+		}
+		Click("btnGarage");
+		Assert.Equal(MenuState.GarageMenu, MenuGlobals.menuState);
+		Assert.Equal(GaragePanel.Plane, MenuGlobals.activeGaragePanel);
+		Click("btnGarageBack");
+		Assert.Equal(MenuState.MainMenu, MenuGlobals.menuState);
+	}
+
+	[Fact]
+	public void ClicksWhileThePanelsAnimateAreIgnored()
+	{
+		Boot();
+		Host.Run("click btnGarage");
+		Host.Run("click btnFreeCoins");
+		Engine.Frames(150);
+		Assert.Equal(MenuState.GarageMenu, MenuGlobals.menuState);
+		Assert.False(Active("panelFreeCoins"));
+
+		Host.Run("click btnGarageBack");
+		Engine.Frames(5);
+		Assert.Equal(MenuButtonMode.Animating, MenuGlobals.menuButtonMode);
+		Host.Run("click btnPlay");
+		Engine.Frames(150);
+		Assert.False(Active("panelDifficulty"));
+		Assert.True(Active("panelMainMenu"));
+	}
+
+	[Fact]
+	public void GarageFlickMovesOnePlaneSlowDragSnapsAndTheEndsAreClamped()
+	{
+		Boot();
+		Click("btnGarage");
+		Drag(600, 400, 2);
+		Assert.Equal(1, Globals.selectedPlane.index);
+		Assert.Equal(1, PlayerPrefs.GetInt("SelectedPlaneIndex"));
+		Assert.Equal(MenuGlobals.planeDistance, Camera.main.transform.position.x, 3);
+
+		// 300 px right over a second: the camera stops near plane 0 and snaps onto it.
+		Drag(300, 600, 60);
+		Assert.Equal(0, Globals.selectedPlane.index);
+		Assert.Equal(0f, Camera.main.transform.position.x, 3);
+
+		Host.Run("touch 100 360");
+		Engine.Frames(2);
+		Host.Run("touch 800 360");
+		Engine.Frames(2);
+		Assert.Equal(-2f, Camera.main.transform.position.x, 3);
+		Host.Run("release");
+		Engine.Frames(60);
+		Assert.Equal(0, Globals.selectedPlane.index);
+	}
+
+	[Fact]
+	public void ControlsToggleSlideCalibrateResetAndSave()
+	{
+		Boot();
+		Click("btnControls");
+		Assert.True(Active("btnControlsHorizontalTouch"));
+		Assert.False(Active("btnControlsHorizontalTilt"));
+		Click("btnControlsHorizontalTouch");
+		Assert.Equal(ControllerMode.Tilt, Globals.controlSettings.horizontalControllerMode);
+		Assert.True(Active("btnControlsHorizontalTilt"));
+		Assert.False(Active("btnControlsHorizontalTouch"));
+		Click("btnControlsVerticalInvertUnchecked");
+		Assert.True(Globals.controlSettings.verticalInvert);
+		Click("btnControlsJoystickRight");
+		Assert.Equal(ScreenHalf.ScreenLeft, Globals.controlSettings.joystickLocation);
+		Host.Run("slide sldControlsSensitivity 0.8");
+		Assert.Equal(0.8f, Globals.controlSettings.sensitivity, 3);
+
+		Click("btnControlsCalibrate");
+		Assert.True(Active("panelCalibration"));
+		Assert.False(Active("panelControls"));
+		Host.Run("tilt 0.3 -0.9");
+		Host.Run("click btnCalibrationCalibrate");
+		Assert.Equal(0.3f, Globals.controlSettings.calibrationOffsetX, 3);
+		Assert.Equal(-0.7f, Globals.controlSettings.calibrationOffsetY, 3);
+		Assert.Equal(LanguageHelper.GetCalibrationSuccessText(), Text("lblCalibrationDescription"));
+		Host.Run("click btnCalibrationReset");
+		Assert.Equal(0f, Globals.controlSettings.calibrationOffsetX);
+		Assert.Equal(LanguageHelper.GetCalibrationResetText(), Text("lblCalibrationDescription"));
+		Host.Run("click btnCalibrationCalibrate");
+		Click("btnCalibrationClose");
+		Assert.True(Active("panelMainMenu"));
+
+		Boot(false);
+		Assert.Equal(ControllerMode.Tilt, Globals.controlSettings.horizontalControllerMode);
+		Assert.Equal(0.8f, Globals.controlSettings.sensitivity, 3);
+		Assert.Equal(-0.7f, Globals.controlSettings.calibrationOffsetY, 3);
+	}
+
+	[Fact]
+	public void FirstEasyOpensTheControlPickerAndLaterEasyStartsAtOnce()
+	{
+		Boot();
+		Click("btnPlay");
+		Assert.False(Get<UIButton>("btnDifficultyNormal").isEnabled);
+		Assert.True(Active("panelDifficultyRankNightmare"));
+		Click("btnDifficultyEasy");
+		Assert.True(Active("panelInitialControls"));
+		Assert.True(Active("panelTransparency"));
+		Click("btnInitialControls3");
+		Assert.Equal(ControllerMode.Touch, Globals.controlSettings.verticalControllerMode);
+		Assert.Equal(ControllerMode.Tilt, Globals.controlSettings.horizontalControllerMode);
+		Until("gameScene");
+
+		Boot(false);
+		Globals.playerStats.rank = 12;
+		Click("btnPlay");
+		Assert.True(Get<UIButton>("btnDifficultyNormal").isEnabled);
+		Assert.True(Get<UIButton>("btnDifficultyHard").isEnabled);
+		Assert.False(Get<UIButton>("btnDifficultyNightmare").isEnabled);
+		Assert.False(Active("panelDifficultyRankHard"));
+		Host.Run("click btnDifficultyEasy");
+		Engine.Frames(10);
+		Assert.False(Active("panelInitialControls"));
+		Until("gameScene");
+	}
+
+	[Fact]
+	public void CalibrateAndGoTiltsBothAxesFromTheMenuReadings()
+	{
+		Boot();
+		Host.Run("tilt 0 -0.4");
+		Click("btnPlay");
+		Click("btnDifficultyEasy");
+		Click("btnInitialControls1");
+		Assert.True(Active("panelMessageBox"));
+		float expected = Globals.yCalibrationForInitialControl / Globals.yCalibrationCountForInitialControl;
+		Host.Run("click btnMessageBoxOK");
+		Assert.Equal(ControllerMode.Tilt, Globals.controlSettings.verticalControllerMode);
+		Assert.Equal(ControllerMode.Tilt, Globals.controlSettings.horizontalControllerMode);
+		Assert.Equal(expected, Globals.controlSettings.calibrationOffsetY, 4);
+		Assert.True(Globals.playerActions.everShownInitialControls);
+		Until("gameScene");
+	}
+
+	[Fact]
+	public void LockedDifficultiesAndAClosedPickerStartNothing()
+	{
+		Boot();
+		Click("btnPlay");
+		Assert.Contains("disabled", Host.Run("click btnDifficultyHard"));
+		GameObject.Find("Menu Manager").GetComponent<MenuDifficultyManager>().OnNightmareClicked();
+		Click("btnDifficultyEasy");
+		Host.Run("key Escape");
+		Engine.Frames(150);
+		Assert.False(Active("panelInitialControls"));
+		Assert.False(Active("panelTransparency"));
+		Engine.Frames(120);
+		Assert.Equal("menuScene", Application.loadedLevelName);
+		Assert.Equal(0, Globals.gameStats.selectedDifficulty);
+	}
+
+	[Fact]
+	public void ATutorialBoxFlagsTheTutorialAndBackClosesOnlyAClosableBox()
+	{
+		Boot();
+		MessageBoxManager box = GameObject.Find("Menu Manager").GetComponent<MessageBoxManager>();
+		box.MoveIn(MessageBoxType.Tutorial, "tip", "OK", false, true, false);
+		Assert.True(Globals.isShowingTutorial);
+		Assert.False(Active("btnMessageBoxClose"));
+		box.SetCanBeClosed(false);
+		Engine.Frames(60);
+		Host.Run("key Escape");
+		Engine.Frames(150);
+		Assert.True(box.IsActive());
+		box.SetCanBeClosed(true);
+		Host.Run("key Escape");
+		Engine.Frames(150);
+		Assert.False(Active("panelMessageBox"));
+		Assert.False(Globals.isShowingTutorial);
+	}
+
+	[Fact]
+	public void FreeCoinsPayOncePerSocialAndByVideo()
+	{
+		Boot();
+		Click("btnFreeCoins");
+		Assert.True(Globals.playerStats.isDailyVideoAwardActive);
+		Click("btnFreeCoinsFacebook");
+		Assert.Equal(1000, Globals.playerStats.totalCoins);
+		Assert.Contains("http://www.facebook.com/examplegamepage", Application.openedURLs);
+		Assert.Equal(LanguageHelper.GetMessageBoxAwardCoinsText(1000), Text("lblMessageBox"));
+		Click("btnMessageBoxOK");
+		Assert.False(Active("panelMessageBox"));
+		Assert.Contains("disabled", Host.Run("click btnFreeCoinsFacebook"));
+		Click("btnFreeCoinsTwitter");
+		Click("btnMessageBoxOK");
+		Assert.Equal(2000, Globals.playerStats.totalCoins);
+
+		Click("btnFreeCoinsVideo");
+		Assert.Equal(2, Globals.playerStats.totalGems);
+		Click("btnMessageBoxOK");
+		Click("btnFreeCoinsVideo");
+		Assert.Equal(2500, Globals.playerStats.totalCoins);
+		Assert.Equal(2, Globals.playerStats.totalGems);
+		Click("btnMessageBoxOK");
+
+		Vungle.watchedSeconds = 10;
+		Click("btnFreeCoinsVideo");
+		Assert.Equal(2500, Globals.playerStats.totalCoins);
+		Assert.Equal(LanguageHelper.GetMessageBoxVideoFailText(), Text("lblMessageBox"));
+	}
+
+	[Fact]
+	public void OfflineDisablesTheSocialRewards()
+	{
+		Boot();
+		Application.internetReachability = NetworkReachability.NotReachable;
+		Click("btnFreeCoins");
+		Assert.Contains("disabled", Click("btnFreeCoinsFacebook"));
+		Assert.Contains("disabled", Click("btnFreeCoinsTwitter"));
+		Assert.Equal(0, Globals.playerStats.totalCoins);
+	}
+
+	[Fact]
+	public void DailyMissionRowAndLinesFollowDayAndState()
+	{
+		Boot();
+		Assert.Equal(LanguageHelper.GetDailyMissionNextGoHuntLine1Text(), Text("lblDailyMissionLine1"));
+		Assert.False(Active("imgDailyMissionDay1Ok"));
+
+		DailyMission daily = GameObject.Find("Main Manager").GetComponent<MissionManager>().dailyMission;
+		daily.currentDay = 3;
+		daily.timeForNextMission = DateTime.Now.AddHours(26).AddMinutes(5).AddSeconds(30);
+		Engine.Frames(10);
+		Assert.Equal(LanguageHelper.GetDailyMissionMustDoInText(), Text("lblDailyMissionLine1"));
+		Assert.StartsWith("26:05:", Text("lblDailyMissionLine2"));
+		Assert.True(Active("imgDailyMissionDay2Ok"));
+		Assert.False(Active("imgDailyMissionDay3Ok"));
+		Assert.NotEqual(Get<UISprite>("imgDailyMissionDay2Background").color, Get<UISprite>("imgDailyMissionDay3Background").color);
+
+		daily.currentDay = 4;
+		daily.isActive = false;
+		Engine.Frames(10);
+		Assert.Equal(LanguageHelper.GetDailyMissionNextMissionInText(), Text("lblDailyMissionLine1"));
+		Assert.True(Active("imgDailyMissionDay4Ok"));
+	}
+
+	[Fact]
+	public void MenuSceneryScrollsBobsAndSpins()
+	{
+		Boot();
+		Transform terrain1 = GameObject.Find("Terrain1").transform;
+		float minY = float.MaxValue, maxY = float.MinValue, lastX = terrain1.position.x;
+		bool recycled = false;
+		for (int i = 0; i < 300; i++)
+		{
+			Engine.Frame();
+			float y = Camera.main.transform.localPosition.y;
+			minY = Mathf.Min(minY, y);
+			maxY = Mathf.Max(maxY, y);
+			recycled |= terrain1.position.x > lastX;
+			lastX = terrain1.position.x;
+		}
+		Assert.True(recycled);
+		Assert.InRange(maxY - minY, 0.15f, 0.2f);
+		Assert.True(GameObject.Find("MenuPlane0").transform.Find("Propeller").localRotation != Quaternion.identity);
+	}
+
+	[Fact]
+	public void PermanentItemsAreSetWhenBoughtOrRestoredAndSaved()
+	{
+		Boot(true, () => IAP.AddOwnedForRestore("doublecoins"));
+		Assert.True(Globals.playerStats.hasPermanentDoubleCoin);
+		Click("btnRemoveAds");
+		Assert.False(Globals.playerStats.hasPermanentRemoveAds);
+		Assert.Equal(LanguageHelper.GetMessageBoxPurchaseFailText(), Text("lblMessageBox"));
+		Click("btnMessageBoxOK");
+
+		IAP.SetPurchasesSucceed(true);
+		Click("btnRemoveAds");
+		Assert.True(Globals.playerStats.hasPermanentRemoveAds);
+		Assert.Equal(1, PlayerPrefs.GetInt("PlayerStats.hasPermanentRemoveAds"));
+	}
+
+	[Fact]
+	public void FacebookLoginFillsMeAndFriendsAndInvites()
+	{
+		Boot();
+		Facebook.AddFriend("2", "Ann Lee", 500);
+		Click("btnFacebookLogin");
+		Assert.True(TPFacebookManager.fbFriendListFilled);
+		Assert.Single(TPFacebookManager.fbFriendList);
+		Click("btnInviteFriends");
+		Assert.Contains("apprequests: " + Localization.Localize("InviteFriendsMessage"), FacebookCombo.dialogs);
+	}
+}

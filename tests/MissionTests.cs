@@ -1,0 +1,140 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class MissionTests
+{
+	static string NewFolder()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "missions-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		return dir;
+	}
+
+	static void Until(string scene)
+	{
+		bool loaded = false;
+		Action<string> seen = name => loaded |= name == scene;
+		Engine.SceneLoaded += seen;
+		for (int i = 0; i < 3000 && !loaded; i++) Engine.Frame();
+		Engine.SceneLoaded -= seen;
+		Assert.True(loaded, scene);
+		Engine.Frames(60);
+	}
+
+	static void Boot(string dir)
+	{
+		Host.Out = TextWriter.Null;
+		Host.Boot(dir);
+		Until("menuScene");
+	}
+
+	static void Play()
+	{
+		Utility.StartGame();
+		Until("gameScene");
+	}
+
+	static MissionManager Missions() { return GameObject.Find("Main Manager").GetComponent<MissionManager>(); }
+
+	static InGameMissionController Hooks() { return GameObject.Find("Game Manager").GetComponent<InGameMissionController>(); }
+
+	// Dies past the boost window with the given score and skips save-me; the game-over panel and the award delay follow.
+	static void Die(int score)
+	{
+		Engine.Frames(340);
+		if (Globals.gameState != GameState.Over)
+		{
+			Globals.gameState = GameState.Over;
+			Globals.selectedPlane.isAlive = false;
+			GameObject.Find("Game Manager").GetComponent<InGameMenuManager>().OnGameOver();
+		}
+		Globals.gameStats.score = score;
+		Engine.Frames(60);
+		Host.Run("click btnSaveMeSkip");
+		Engine.Frames(200);
+	}
+
+	static void Close(string button)
+	{
+		Engine.Frames(60);
+		Host.Run("click " + button);
+		Engine.Frames(60);
+	}
+
+	[Fact]
+	public void BoostAdvancesOnlyItsMissionsAndIsKeptAcrossRestart()
+	{
+		string dir = NewFolder();
+		Boot(dir);
+		Globals.playerStats.totalCoins = 1000;
+		Play();
+
+		Host.Run("click btnInGameNoPowerDown");
+		Engine.Frames(240);
+		Hooks().HandleRepair();
+		Assert.Equal(new[] { 1, 200, 0 }, Missions().missionProgress);
+
+		Die(0);
+		Assert.Contains("text=Buy 1 boosts at the start of a run (1/1)", Host.Run("show lblMission1"));
+		Assert.Contains("active", Host.Run("show imgMission2Ok"));
+		Assert.Contains("inactive", Host.Run("show imgMission3Ok"));
+		Host.Run("click btnPopupMenuHome");
+		Until("menuScene");
+
+		Boot(dir);
+		Assert.Equal(new[] { 1, 200, 0 }, Missions().missionProgress);
+	}
+
+	[Fact]
+	public void AwardsAtGameOver()
+	{
+		Boot(NewFolder());
+
+		// Nothing completed pays nothing and leaves the buttons on.
+		Play();
+		int coins = Globals.playerStats.totalCoins;
+		Die(0);
+		Assert.Equal(coins, Globals.playerStats.totalCoins);
+		Assert.False(MenuGlobals.isPanelLevelAwardActive || MenuGlobals.isPanelRankAwardActive);
+		Assert.Contains("enabled=true", Host.Run("show btnPopupMenuHome"));
+
+		// Experience past the next level pays the level award on its panel.
+		Host.Run("click btnPopupMenuRestart");
+		Until("gameScene");
+		Die(Utility.CalculateExpToNextLevel(1) + 100);
+		Assert.Equal(2, Globals.playerStats.level);
+		Assert.Equal(100, Globals.playerStats.experience);
+		Assert.Equal(coins + Utility.CalculateLevelAwardCoin(2), Globals.playerStats.totalCoins);
+		Assert.True(MenuGlobals.isPanelLevelAwardActive);
+		Assert.Contains("enabled=false", Host.Run("show btnPopupMenuHome"));
+		Close("btnLevelAwardClose");
+		Assert.False(MenuGlobals.isPanelRankAwardActive);
+		Assert.Contains("enabled=true", Host.Run("show btnPopupMenuHome"));
+
+		// A completed set raises the rank and the multiplier and pays the rank award; rank 3 unlocks Normal.
+		coins = Globals.playerStats.totalCoins;
+		int gems = Globals.playerStats.totalGems;
+		Globals.playerStats.rank = 2;
+		Host.Run("click btnPopupMenuRestart");
+		Until("gameScene");
+		Hooks().HandleRepair();
+		Hooks().HandleResurrectionUse();
+		Hooks().HandleBossKill();
+		Die(0);
+		Assert.Equal(3, Globals.playerStats.rank);
+		Assert.Equal(2, Globals.playerStats.scoreMultiplier);
+		Assert.Equal(coins + 1500, Globals.playerStats.totalCoins);
+		Assert.Equal(gems + 3, Globals.playerStats.totalGems);
+		Assert.True(MenuGlobals.isPanelRankAwardActive);
+		Assert.Equal(new[] { 0, 0, 0 }, Missions().missionProgress);
+		Close("btnRankAwardClose");
+		Assert.False(MenuGlobals.isPanelRankAwardActive);
+
+		Host.Run("click btnPopupMenuHome");
+		Until("menuScene");
+		Assert.Contains("enabled=true", Host.Run("show btnDifficultyNormal"));
+		Assert.Contains("enabled=false", Host.Run("show btnDifficultyHard"));
+	}
+}
