@@ -1461,6 +1461,7 @@ public class InGameMenuManager : MonoBehaviour
         SaveManager.SavePlayerStats();
         SaveManager.SaveAllGameData();
 
+		Utility.ResumeGame();
 		Utility.StartGame();
     }
 

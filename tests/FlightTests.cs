@@ -78,6 +78,14 @@ public class FlightTests
 		Assert.Equal(0.3f / 0.65f, input.horizontalTilt, 3);
 		Assert.Equal(-0.3f / 0.65f, input.verticalTilt, 3);
 		Assert.True(Plane().position.y < y - 1f);
+
+		// The mouse overrides the modes; its button fires.
+		c.useMouse = true;
+		Host.Run("touch 960 540");
+		Engine.Frames(1);
+		Assert.Equal(0.5f, input.horizontalTilt, 3);
+		Assert.Equal(-0.5f, input.verticalTilt, 3);
+		Assert.True(input.screenFireTouched);
 	}
 
 	[Fact]
@@ -202,8 +210,7 @@ public class FlightTests
 		Assert.InRange(Vector3.Distance(boss.transform.position, Plane().position), 105f, 111f);
 
 		Host.Run("touch 200 360");
-		Engine.Frames(3);
-		Assert.Fail(Pool().planeAmmoPoolIndex + " " + Globals.selectedPlane.isAlive + " " + Globals.gameStats.isInBossMode + " " + Input().screenFireTouched + " " + Globals.gameState + " " + Time.timeScale + " " + Pool().planeAmmoPool.Count + " " + Pool().planeAmmoPool[0].transform.position + string.Join(";", Engine.Errors));
+		Engine.Frames(12);
 		Assert.Equal(2, ActiveCount(Pool().planeAmmoPool));
 		UISlider bar = GameObject.Find("progBossHealth").GetComponent<UISlider>();
 		Engine.Frames(120);

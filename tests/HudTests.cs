@@ -12,6 +12,7 @@ public class HudTests
 		for (int i = 0; i < 3000 && Application.loadedLevelName != scene; i++) Engine.Frame();
 		Assert.Equal(scene, Application.loadedLevelName);
 		Engine.Frames(60);
+		Assert.Empty(Engine.Errors);
 	}
 
 	// A fresh program with the player as `setup` leaves them, then a run; tutorials off unless asked.
@@ -123,7 +124,7 @@ public class HudTests
 		Until("gameScene");
 		float score = Globals.gameStats.score;
 		Engine.Frames(60);
-		Assert.True(Globals.gameStats.score > score);
+		Assert.True(Globals.gameStats.score > score + 1);
 
 		Key();
 		Click("btnPopupMenuHome");
@@ -169,6 +170,8 @@ public class HudTests
 		Assert.Equal(string.Format("{0:#,###0}", score), Text("lblPopupMenuScoreValue"));
 		Assert.StartsWith("lblPopupMenuHighScore: active", Show("lblPopupMenuHighScore"));
 		Assert.Contains(score, PlayGameServices.submittedScores);
+		Assert.Equal(1, AdMob.interstitialsShown);
+		Assert.True(AdMob.isInterstitalReady());
 		Assert.NotEqual("", Text("lblMission1"));
 		Assert.EndsWith("enabled=true", Show("btnPopupMenuHome"));
 
@@ -179,13 +182,14 @@ public class HudTests
 	}
 
 	[Fact]
-	public void TheBarRunningOutShowsGameOver()
+	public void TheBarRunningOutShowsGameOverWithNoAdAfterRemoveAds()
 	{
-		Start();
+		Start(() => Globals.playerStats.hasPermanentRemoveAds = true);
 		Die();
 		Engine.Frames(230);
 		Assert.StartsWith("panelPopupMenu: active", Show("panelPopupMenu"));
 		Assert.EndsWith("enabled=true", Show("btnPopupMenuHome"));
+		Assert.Equal(0, AdMob.interstitialsShown);
 	}
 
 	[Fact]

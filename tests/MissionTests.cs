@@ -40,18 +40,13 @@ public class MissionTests
 
 	static InGameMissionController Hooks() { return GameObject.Find("Game Manager").GetComponent<InGameMissionController>(); }
 
-	// Dies past the boost window with the given score and skips save-me; the game-over panel and the award delay follow.
+	// A lethal hit past the boost window, then save-me skipped; the game-over panel and the award delay follow.
 	static void Die(int score)
 	{
 		Engine.Frames(340);
-		if (Globals.gameState != GameState.Over)
-		{
-			Globals.gameState = GameState.Over;
-			Globals.selectedPlane.isAlive = false;
-			GameObject.Find("Game Manager").GetComponent<InGameMenuManager>().OnGameOver();
-		}
-		Globals.gameStats.score = score;
+		Globals.selectedPlane.Hit(DamageSide.Left, 100000);
 		Engine.Frames(60);
+		Globals.gameStats.score = score;
 		Host.Run("click btnSaveMeSkip");
 		Engine.Frames(200);
 	}
@@ -136,5 +131,25 @@ public class MissionTests
 		Until("menuScene");
 		Assert.Contains("enabled=true", Host.Run("show btnDifficultyNormal"));
 		Assert.Contains("enabled=false", Host.Run("show btnDifficultyHard"));
+	}
+
+	[Fact]
+	public void DailyMissionFollowsBossKillsAndDeadlines()
+	{
+		Boot(NewFolder());
+		Play();
+		DailyMission daily = Missions().dailyMission;
+		Hooks().HandleBossKill();
+		Assert.False(daily.isActive);
+		Assert.Equal(DateTime.Today.AddDays(1), daily.timeForNextMission);
+
+		// When its time comes the next day opens; a missed deadline after day 1 goes back to day 1.
+		daily.timeForNextMission = DateTime.Now.AddSeconds(-1);
+		Engine.Frame();
+		Assert.True(daily.isActive);
+		Assert.Equal(2, daily.currentDay);
+		daily.timeForNextMission = DateTime.Now.AddSeconds(-1);
+		Engine.Frame();
+		Assert.Equal(1, daily.currentDay);
 	}
 }

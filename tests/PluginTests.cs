@@ -108,16 +108,26 @@ public class PluginTests
 	}
 
 	[Fact]
-	public void LoginAsksForPublishingAndLogsInOnceGranted()
+	public void LoginAsksForPublishingThenFillsFriendsWithoutThePlayer()
 	{
 		Boot();
 		int loggedIn = 0;
 		TPFacebookManager.fbLoggedIn += () => loggedIn++;
-		Assert.False(TPFacebookManager.IsLoggedIn());
+		Facebook.AddFriend("2", "Ann Lee Smith", 5000);
+		Facebook.AddFriend("3", "Bob", 300);
 		Click("btnFacebookLogin");
 		Assert.Contains("publish_actions", Facebook.permissions);
 		Assert.Equal(1, loggedIn);
 		Assert.True(TPFacebookManager.IsLoggedIn());
+		TPFacebookManager.PostScore(1000);
+		TPFacebookManager.FillMeAndFriends();
+		Assert.True(TPFacebookManager.fbFriendListFilled);
+		Assert.Equal(new[] { "Ann L", "Bob" }, TPFacebookManager.fbFriendList.ConvertAll(f => f.Name));
+		Assert.Equal(Facebook.playerId, TPFacebookManager.myAvatar.UserId);
+		Assert.True(TPFacebookManager.myAvatar.ImageLoaded);
+		Globals.targetScoreManager.Reset();
+		Assert.Equal("Ann L", Globals.targetScoreManager.GetNextTargetScore(301).Name);
+		Assert.Null(Globals.targetScoreManager.GetNextTargetScore(5001));
 	}
 
 	[Fact]
@@ -142,24 +152,6 @@ public class PluginTests
 		Assert.False(FacebookCombo.isSessionValid());
 		Assert.False(TPFacebookManager.IsLoggedIn());
 		Assert.True(TPFacebookManager.InitialFBChecksCompleted());
-	}
-
-	[Fact]
-	public void FriendsFillTheListWithoutThePlayerAndNamesCropped()
-	{
-		Boot();
-		Facebook.AddFriend("2", "Ann Lee Smith", 5000);
-		Facebook.AddFriend("3", "Bob", 300);
-		Click("btnFacebookLogin");
-		TPFacebookManager.PostScore(1000);
-		TPFacebookManager.FillMeAndFriends();
-		Assert.True(TPFacebookManager.fbFriendListFilled);
-		Assert.Equal(new[] { "Ann L", "Bob" }, TPFacebookManager.fbFriendList.ConvertAll(f => f.Name));
-		Assert.Equal(Facebook.playerId, TPFacebookManager.myAvatar.UserId);
-		Assert.True(TPFacebookManager.myAvatar.ImageLoaded);
-		Globals.targetScoreManager.Reset();
-		Assert.Equal("Ann L", Globals.targetScoreManager.GetNextTargetScore(301).Name);
-		Assert.Null(Globals.targetScoreManager.GetNextTargetScore(5001));
 	}
 
 	[Fact]

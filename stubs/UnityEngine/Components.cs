@@ -3,7 +3,6 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60;
 		// The active, enabled camera tagged MainCamera.
 		public static Camera main { get { return Engine.MainCamera(); } }
 	}
@@ -19,10 +18,7 @@ namespace UnityEngine
 		public Bounds bounds;
 	}
 
-	public class Collider : Behaviour
-	{
-		public bool isTrigger;
-	}
+	public class Collider : Behaviour { }
 
 	// A sphere of radius at its object's position; overlaps begin OnTriggerEnter (see Engine).
 	public class SphereCollider : Collider
@@ -33,7 +29,6 @@ namespace UnityEngine
 	public class ParticleSystem : Component
 	{
 		public bool isPlaying;
-		public bool enableEmission = true;
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
 	}
@@ -42,13 +37,11 @@ namespace UnityEngine
 
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
 		public float volume = 1, pitch = 1;
 		public bool mute, loop, isPlaying;
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
 		public void Pause() { isPlaying = false; }
-		public void PlayOneShot(AudioClip clip) { }
 	}
 
 	public class Texture : Object

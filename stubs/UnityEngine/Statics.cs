@@ -11,11 +11,9 @@ namespace UnityEngine
 		internal static double scaledTime, realTime;
 		internal static bool inFixed;
 		public static float timeScale = 1;
-		public static float fixedDeltaTime = 0.02f;
-		public static int frameCount;
+		internal const float fixedDeltaTime = 0.02f;
+		internal static int frameCount;
 		public static float deltaTime { get { return inFixed ? fixedDeltaTime : step * timeScale; } }
-		public static float unscaledDeltaTime { get { return step; } }
-		public static float time { get { return (float)scaledTime; } }
 		public static float realtimeSinceStartup { get { return (float)realTime; } }
 	}
 
@@ -23,15 +21,13 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
-		public Vector2 position, deltaPosition;
+		public Vector2 position;
 		public TouchPhase phase;
 	}
 
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32,
-		UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, LeftControl = 306, Menu = 319
+		None = 0, Escape = 27, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, LeftControl = 306
 	}
 
 	public static class Input
@@ -44,14 +40,14 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			held = heldLastFrame = false; pos = lastPos = Vector2.zero; current = new Touch[0];
+			held = heldLastFrame = false; pos = lastPos = default(Vector2); current = new Touch[0];
 			pending.Clear(); down.Clear(); accel = new Vector3(0, 0, -1);
 		}
 		internal static void BeginFrame()
 		{
 			down.Clear(); down.UnionWith(pending); pending.Clear();
 			if (held)
-				current = new[] { new Touch { position = pos, deltaPosition = heldLastFrame ? pos - lastPos : Vector2.zero,
+				current = new[] { new Touch { position = pos,
 					phase = !heldLastFrame ? TouchPhase.Began : pos != lastPos ? TouchPhase.Moved : TouchPhase.Stationary } };
 			else if (heldLastFrame)
 				current = new[] { new Touch { position = pos, phase = TouchPhase.Ended } };
@@ -73,7 +69,6 @@ namespace UnityEngine
 		public static Vector3 acceleration { get { return accel; } }
 		public static Vector3 mousePosition { get { return pos; } }
 		public static bool GetMouseButton(int button) { return button == 0 && held; }
-		public static bool GetMouseButtonDown(int button) { return button == 0 && current.Length > 0 && current[0].phase == TouchPhase.Began; }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKey(KeyCode key) { return down.Contains(key); }
 		public static bool GetButton(string name) { return name == "Fire1" && (held || GetKey(KeyCode.LeftControl)); }
@@ -98,14 +93,12 @@ namespace UnityEngine
 		public const int NeverSleep = -1, SystemSetting = -2;
 	}
 
-	public enum RuntimePlatform { WindowsEditor, OSXEditor, IPhonePlayer, Android }
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
 	public static class Application
 	{
 		public static string loadedLevelName = "";
 		public static int targetFrameRate = -1;
-		public static RuntimePlatform platform = RuntimePlatform.Android;
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static List<string> openedURLs = new List<string>();
 		public static void OpenURL(string url) { openedURLs.Add(url); }
@@ -160,8 +153,6 @@ namespace UnityEngine
 			File.WriteAllLines(file, lines);
 		}
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
-		public static void DeleteKey(string key) { values.Remove(key); }
-		public static void DeleteAll() { values.Clear(); }
 		public static void SetInt(string key, int value) { values[key] = value; }
 		public static void SetFloat(string key, float value) { values[key] = value; }
 		public static void SetString(string key, string value) { values[key] = value ?? ""; }
