@@ -26,6 +26,12 @@ public static class Host
 		Engine.LoadSceneNow("mainScene");
 	}
 
+	// The program quits: as Unity does, PlayerPrefs are written to disk.
+	public static void Quit()
+	{
+		PlayerPrefs.Save();
+	}
+
 	// Static fields back to their defaults, then each type initializer again (the engine's own are Engine.Reset's).
 	static void ResetStatics(Assembly assembly)
 	{

@@ -8,5 +8,6 @@ public static class Program
 		Host.Boot(Environment.GetEnvironmentVariable("PREFS") ?? "prefs");
 		string line;
 		while ((line = Console.ReadLine()) != null) Host.Run(line);
+		Host.Quit();
 	}
 }

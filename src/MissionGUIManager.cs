@@ -90,7 +90,7 @@ public class MissionGUIManager : MonoBehaviour
 	{
 		for (int i = 0; i < 3; i++)
 		{
-			lblMissions[i].text = string.Format(Localization.Localize("Mission" + missionManager.GetKind(i)), missionManager.GetTarget(i)) +
+			lblMissions[i].text = Localization.Localize("Mission" + missionManager.GetKind(i)) +
 				string.Format(" ({0}/{1})", missionManager.missionProgress[i], missionManager.GetTarget(i));
 			imgMissionsOk[i].SetActive(missionManager.IsCompleted(i));
 		}
@@ -156,11 +156,11 @@ public class MissionGUIManager : MonoBehaviour
 
 		if (rankAwardCoin > 0)
 		{
-			UpdateActiveMissions();
 			MenuGlobals.isPanelRankAwardActive = true;
 			OpenAwardPanel(panelRankAwardObj, panelRankAward);
 			while (MenuGlobals.isPanelRankAwardActive)
 				yield return null;
+			UpdateActiveMissions();
 		}
 
 		// Also gives back the home button that skipping save-me disabled.
@@ -168,6 +168,13 @@ public class MissionGUIManager : MonoBehaviour
 
 		if (showInterstitial)
 			TPVungleManager.DisplayAd();
+
+		// The panels are hidden once their move-out has played.
+		startTime = Time.realtimeSinceStartup;
+		while (Time.realtimeSinceStartup - startTime < MenuGlobals.menuButtonMoveOutTime)
+			yield return null;
+		panelLevelAwardObj.SetActive(false);
+		panelRankAwardObj.SetActive(false);
 	}
 
 	private void OpenAwardPanel(GameObject panelObj, MenuPopupTweener panel)
@@ -193,6 +200,7 @@ public class MissionGUIManager : MonoBehaviour
 			return;
 
 		MenuGlobals.menuAnimationTimer = 0;
+		MenuGlobals.menuButtonGlobalDelay = 0;
 		panelLevelAward.MoveOut(false);
 		MenuGlobals.isPanelLevelAwardActive = false;
 	}
@@ -203,6 +211,7 @@ public class MissionGUIManager : MonoBehaviour
 			return;
 
 		MenuGlobals.menuAnimationTimer = 0;
+		MenuGlobals.menuButtonGlobalDelay = 0;
 		panelRankAward.MoveOut(false);
 		MenuGlobals.isPanelRankAwardActive = false;
 	}

@@ -27,13 +27,9 @@ public class SaveManager
 		audioManager.SfxMute = PlayerPrefs.GetInt("SfxMute", 0) == 1;
 	}
 	
-	/// <summary>
-	/// Written to disk at once, so the next start goes on from the hint after it.
-	/// </summary>
 	public static void SaveLastHintIndex()
 	{
 		PlayerPrefs.SetInt("LastHintIndex", Globals.hintManager.GetCurrentHintIndex());
-		PlayerPrefs.Save();
 	}
 	
 	/// <summary>

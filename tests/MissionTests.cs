@@ -72,7 +72,7 @@ public class MissionTests
 		Assert.Equal(new[] { 1, 200, 0 }, Missions().missionProgress);
 
 		Die(0);
-		Assert.Contains("text=Buy 1 boosts at the start of a run (1/1)", Host.Run("show lblMission1"));
+		Assert.Contains("text=Buy boosts at the start of a run (1/1)", Host.Run("show lblMission1"));
 		Assert.Contains("active", Host.Run("show imgMission2Ok"));
 		Assert.Contains("inactive", Host.Run("show imgMission3Ok"));
 		Host.Run("click btnPopupMenuHome");
