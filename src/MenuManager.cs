@@ -43,6 +43,8 @@ public class MenuManager : MonoBehaviour
 		menuFreeCoinsManager = GetComponent<MenuFreeCoinsManager>();
 		messageBoxManager = GetComponent<MessageBoxManager>();
 		lastRealTime = Time.realtimeSinceStartup;
+		// A run started from the control picker leaves its flag set; the new scene shows no picker.
+		MenuGlobals.isPanelInitialControlsActive = false;
 		
 		TPIAPManager.ClearAllEvents();
 		TPIAPManager.iapPurchaseNonconsumableSuccessEvent += OnPermanentItemOwned;

@@ -161,14 +161,14 @@ public class FlightTests
 		StartRun();
 		Globals.selectedPlane.shieldMode = ShieldMode.AutoPilot;
 		PutAhead("Rock", new Vector3(30f, 0f, 0f));
-		Engine.Frames(30);
+		// Both end by themselves after a few seconds.
+		Engine.Frames(60 * 5 + 10);
+		Assert.Equal(ShieldMode.NoShield, Globals.selectedPlane.shieldMode);
 		Globals.gameStats.isNewlyReseted = true;
-		Globals.selectedPlane.shieldMode = ShieldMode.NoShield;
 		PutAhead("Rock", new Vector3(20f, 0f, 0f));
 		Engine.Frames(30);
 		Assert.Equal(0f, Globals.selectedPlane.damageLeft + Globals.selectedPlane.damageRight);
-		// Both end by themselves after a few seconds.
-		Engine.Frames(60 * 6);
+		Engine.Frames(60 * 3);
 		Assert.False(Globals.gameStats.isNewlyReseted);
 	}
 
@@ -214,11 +214,13 @@ public class FlightTests
 		Assert.Equal(2, ActiveCount(Pool().planeAmmoPool));
 		UISlider bar = GameObject.Find("progBossHealth").GetComponent<UISlider>();
 		Engine.Frames(120);
-		Assert.True(bar.value < 1f);
+		// Ten hits a second, each shell recycled by its hit.
+		Assert.InRange(bar.value, 0.7f, 0.85f);
 		Engine.Frames(60 * 6);
 		Assert.False(Globals.gameStats.isInBossMode);
 		Assert.Equal(1, Globals.gameStats.killedBossCount);
 		Assert.Equal(0f, bar.value);
+		Assert.True(boss.transform.FindChild("Turret1").GetComponent<TurretLauncher>().ceaseFire);
 		Engine.Frames(60 * 3);
 		Assert.Equal(gems + 1, Globals.playerStats.totalGems);
 		Assert.Equal(1, Globals.gameStats.pickedGem);

@@ -48,9 +48,10 @@ public class HudTests
 		Engine.Frames(200);
 		Assert.Equal(LanguageHelper.GetPutFingerTutorialRightText(), Text("lblMessageBox"));
 		float score = Globals.gameStats.score;
-		Engine.Frames(60);
+		Engine.Frames(120);
 		Assert.Equal(score, Globals.gameStats.score);
 		Key();
+		Assert.Equal(GameState.Playing, Globals.gameState);
 		Assert.Equal(LanguageHelper.GetMoveHorizontalTutorialTouchText(), Text("lblMessageBox"));
 		Key();
 		Assert.Equal(LanguageHelper.GetMoveVerticalTutorialTouchText(), Text("lblMessageBox"));
@@ -84,19 +85,9 @@ public class HudTests
 		Assert.Equal("2X", Text("lblInGameCoinMultiplier"));
 		Assert.Equal(ShieldMode.AutoPilot, Globals.selectedPlane.shieldMode);
 		Assert.StartsWith("imgInGameScoreBoost: active", Show("imgInGameScoreBoost"));
+		Assert.False(GameObject.Find("btnInGameNoPowerDown").GetComponent<MenuPopupTweener>().isIn);
 		Engine.Frames(600);
 		Assert.StartsWith("btnInGameNoPowerDown: inactive", Show("btnInGameNoPowerDown"));
-	}
-
-	[Fact]
-	public void ShortFundsOpenTheStorePopup()
-	{
-		Start();
-		Host.Run("click btnInGameNoPowerDown");
-		Engine.Frames(2);
-		Assert.Equal(LanguageHelper.GetStoreSellCoinsMessageText(200, 20000, TPIAPManager.coin1xPrice), Text("lblMessageBox"));
-		Assert.False(Globals.gameStats.startedWithNoPowerDown);
-		Assert.True(Time.timeScale < 0.01f);
 	}
 
 	[Fact]
@@ -105,6 +96,7 @@ public class HudTests
 		Start();
 		Key();
 		Assert.Equal(GameState.Paused, Globals.gameState);
+		Assert.True(Time.timeScale < 0.01f);
 		Assert.StartsWith("panelPopupMenu: active", Show("panelPopupMenu"));
 		Click("btnPopupMenuMusicOn");
 		Assert.True(GameObject.Find("Audio Manager").GetComponent<AudioManager>().MusicMute);
@@ -187,7 +179,7 @@ public class HudTests
 		Start(() => Globals.playerStats.hasPermanentRemoveAds = true);
 		Die();
 		Engine.Frames(230);
-		Assert.StartsWith("panelPopupMenu: active", Show("panelPopupMenu"));
+		Assert.StartsWith("btnPopupMenuClose: inactive", Show("btnPopupMenuClose"));
 		Assert.EndsWith("enabled=true", Show("btnPopupMenuHome"));
 		Assert.Equal(0, AdMob.interstitialsShown);
 	}
@@ -195,19 +187,7 @@ public class HudTests
 	[Fact]
 	public void EscapeClosesTheTopLayerFirst()
 	{
-		Start(null, true);
-		Engine.Frames(200);
-		Key();
-		Assert.Equal(GameState.Playing, Globals.gameState);
-		Assert.Equal(LanguageHelper.GetMoveHorizontalTutorialTouchText(), Text("lblMessageBox"));
-		Key(); Key();
-		Engine.Frames(60);
-		Key();
-		Assert.Equal(GameState.Paused, Globals.gameState);
-		Engine.Frames(60);
-		Key();
-		Assert.Equal(GameState.Countdown, Globals.gameState);
-		Engine.Frames(200);
+		Start();
 		Die();
 		Engine.Frames(60);
 		Key();
@@ -254,13 +234,18 @@ public class HudTests
 	[Fact]
 	public void AFriendAheadSlidesInAndOutOncePassed()
 	{
-		Start(() => TPFacebookManager.fbFriendList.Add(new SocialFriend("7", "Ann", 300, null, false, false)));
+		Start(() =>
+		{
+			TPFacebookManager.fbFriendList.Add(new SocialFriend("8", "Bob", 5000, null, false, false));
+			TPFacebookManager.fbFriendList.Add(new SocialFriend("7", "Ann", 300, null, false, false));
+		});
+		// The nearest friend ahead first, then the next once passed.
 		for (int i = 0; i < 600 && !Show("panelTargetScore").Contains(": active"); i++) Engine.Frame();
 		Assert.Equal("Ann", Text("lblTargetScoreName"));
 		Engine.Frames(30);
 		Assert.Equal((300 - (int)Globals.gameStats.score).ToString(), Text("lblTargetScoreValue"));
 		for (int i = 0; i < 600 && Globals.gameStats.score < 300; i++) Engine.Frame();
 		Engine.Frames(60);
-		Assert.StartsWith("panelTargetScore: inactive", Show("panelTargetScore"));
+		Assert.Equal("Bob", Text("lblTargetScoreName"));
 	}
 }

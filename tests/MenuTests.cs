@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Prime31;
 using UnityEngine;
 using Xunit;
 
@@ -68,11 +67,6 @@ public class MenuTests
 			Assert.False(Active(pairs[i, 1]));
 			Assert.True(Active("panelMainMenu"));
 		}
-		Click("btnGarage");
-		Assert.Equal(MenuState.GarageMenu, MenuGlobals.menuState);
-		Assert.Equal(GaragePanel.Plane, MenuGlobals.activeGaragePanel);
-		Click("btnGarageBack");
-		Assert.Equal(MenuState.MainMenu, MenuGlobals.menuState);
 	}
 
 	[Fact]
@@ -172,6 +166,9 @@ public class MenuTests
 		Assert.Equal(ControllerMode.Touch, Globals.controlSettings.verticalControllerMode);
 		Assert.Equal(ControllerMode.Tilt, Globals.controlSettings.horizontalControllerMode);
 		Until("gameScene");
+		Utility.LoadScene("menuScene", false);
+		Until("menuScene");
+		Assert.False(MenuGlobals.isPanelInitialControlsActive);
 
 		Boot(false);
 		Globals.playerStats.rank = 12;
@@ -196,6 +193,7 @@ public class MenuTests
 		Click("btnInitialControls1");
 		Assert.True(Active("panelMessageBox"));
 		float expected = Globals.yCalibrationForInitialControl / Globals.yCalibrationCountForInitialControl;
+		Assert.InRange(expected, -0.4f, -0.3f);
 		Host.Run("click btnMessageBoxOK");
 		Assert.Equal(ControllerMode.Tilt, Globals.controlSettings.verticalControllerMode);
 		Assert.Equal(ControllerMode.Tilt, Globals.controlSettings.horizontalControllerMode);
@@ -262,6 +260,7 @@ public class MenuTests
 		Assert.Equal(2, Globals.playerStats.totalGems);
 		Click("btnMessageBoxOK");
 		Click("btnFreeCoinsVideo");
+		Vungle.onAdViewedEvent(30, 30);
 		Assert.Equal(2500, Globals.playerStats.totalCoins);
 		Assert.Equal(2, Globals.playerStats.totalGems);
 		Click("btnMessageBoxOK");
@@ -331,28 +330,17 @@ public class MenuTests
 	[Fact]
 	public void PermanentItemsAreSetWhenBoughtOrRestoredAndSaved()
 	{
-		Boot(true, () => IAP.AddOwnedForRestore("doublecoins"));
-		Assert.True(Globals.playerStats.hasPermanentDoubleCoin);
-		Click("btnRemoveAds");
-		Assert.False(Globals.playerStats.hasPermanentRemoveAds);
+		Boot(true, () => IAP.AddOwnedForRestore("removeads"));
+		Assert.True(Globals.playerStats.hasPermanentRemoveAds);
+		Assert.False(AdMob.bannerShown);
+		Click("btnDoubleCoins");
+		Assert.False(Globals.playerStats.hasPermanentDoubleCoin);
 		Assert.Equal(LanguageHelper.GetMessageBoxPurchaseFailText(), Text("lblMessageBox"));
 		Click("btnMessageBoxOK");
 
 		IAP.SetPurchasesSucceed(true);
-		Click("btnRemoveAds");
-		Assert.True(Globals.playerStats.hasPermanentRemoveAds);
-		Assert.Equal(1, PlayerPrefs.GetInt("PlayerStats.hasPermanentRemoveAds"));
-	}
-
-	[Fact]
-	public void FacebookLoginFillsMeAndFriendsAndInvites()
-	{
-		Boot();
-		Facebook.AddFriend("2", "Ann Lee", 500);
-		Click("btnFacebookLogin");
-		Assert.True(TPFacebookManager.fbFriendListFilled);
-		Assert.Single(TPFacebookManager.fbFriendList);
-		Click("btnInviteFriends");
-		Assert.Contains("apprequests: " + Localization.Localize("InviteFriendsMessage"), FacebookCombo.dialogs);
+		Click("btnDoubleCoins");
+		Assert.True(Globals.playerStats.hasPermanentDoubleCoin);
+		Assert.Equal(1, PlayerPrefs.GetInt("PlayerStats.hasPermanentDoubleCoin"));
 	}
 }

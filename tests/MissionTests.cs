@@ -67,6 +67,7 @@ public class MissionTests
 		Play();
 
 		Host.Run("click btnInGameNoPowerDown");
+		Host.Run("click btnInGameHeadStart");
 		Engine.Frames(240);
 		Hooks().HandleRepair();
 		Assert.Equal(new[] { 1, 200, 0 }, Missions().missionProgress);
@@ -104,6 +105,7 @@ public class MissionTests
 		Assert.Equal(coins + Utility.CalculateLevelAwardCoin(2), Globals.playerStats.totalCoins);
 		Assert.True(MenuGlobals.isPanelLevelAwardActive);
 		Assert.Contains("enabled=false", Host.Run("show btnPopupMenuHome"));
+		Assert.Contains("enabled=false", Host.Run("show btnPopupMenuRestart"));
 		Close("btnLevelAwardClose");
 		Assert.False(MenuGlobals.isPanelRankAwardActive);
 		Assert.Contains("enabled=true", Host.Run("show btnPopupMenuHome"));
@@ -124,8 +126,11 @@ public class MissionTests
 		Assert.Equal(gems + 3, Globals.playerStats.totalGems);
 		Assert.True(MenuGlobals.isPanelRankAwardActive);
 		Assert.Equal(new[] { 0, 0, 0 }, Missions().missionProgress);
+		// The third run asks for the video ad; it shows after the last panel.
+		Assert.Equal(0, Vungle.adsShown);
 		Close("btnRankAwardClose");
 		Assert.False(MenuGlobals.isPanelRankAwardActive);
+		Assert.Equal(1, Vungle.adsShown);
 
 		Host.Run("click btnPopupMenuHome");
 		Until("menuScene");

@@ -75,8 +75,11 @@ public class PluginTests
 		Engine.Frame();
 		Assert.Equal(LanguageHelper.GetMessageBoxPurchaseFailText(), Box());
 		Assert.Equal(100, Globals.playerStats.totalCoins);
+		Engine.Frames(60);
 		Click("btnMessageBoxOK");
 		Assert.False(Globals.gameStats.startedWithHeadStart);
+		// No retry: the box closes and the run goes on.
+		Assert.Equal(1f, Time.timeScale);
 	}
 
 	[Fact]
@@ -94,20 +97,6 @@ public class PluginTests
 	}
 
 	[Fact]
-	public void RestoreRaisesOneEventPerOwnedItem()
-	{
-		Boot();
-		int restored = 0;
-		TPIAPManager.iapPurchaseRestoreEvent += id => restored++;
-		IAP.AddOwnedForRestore("removeads");
-		IAP.AddOwnedForRestore("doublecoins");
-		TPIAPManager.RestoreCompletedTransactions();
-		Assert.Equal(2, restored);
-		Assert.True(Globals.playerStats.hasPermanentRemoveAds && Globals.playerStats.hasPermanentDoubleCoin);
-		Assert.False(AdMob.bannerShown);
-	}
-
-	[Fact]
 	public void LoginAsksForPublishingThenFillsFriendsWithoutThePlayer()
 	{
 		Boot();
@@ -119,15 +108,17 @@ public class PluginTests
 		Assert.Contains("publish_actions", Facebook.permissions);
 		Assert.Equal(1, loggedIn);
 		Assert.True(TPFacebookManager.IsLoggedIn());
-		TPFacebookManager.PostScore(1000);
-		TPFacebookManager.FillMeAndFriends();
+		// The menu fills me and the friends on login.
 		Assert.True(TPFacebookManager.fbFriendListFilled);
 		Assert.Equal(new[] { "Ann L", "Bob" }, TPFacebookManager.fbFriendList.ConvertAll(f => f.Name));
 		Assert.Equal(Facebook.playerId, TPFacebookManager.myAvatar.UserId);
 		Assert.True(TPFacebookManager.myAvatar.ImageLoaded);
-		Globals.targetScoreManager.Reset();
-		Assert.Equal("Ann L", Globals.targetScoreManager.GetNextTargetScore(301).Name);
-		Assert.Null(Globals.targetScoreManager.GetNextTargetScore(5001));
+		// The player's own posted score is not a friend.
+		TPFacebookManager.PostScore(1000);
+		TPFacebookManager.FillMeAndFriends();
+		Assert.Equal(2, TPFacebookManager.fbFriendList.Count);
+		Click("btnInviteFriends");
+		Assert.Contains("apprequests: " + Localization.Localize("InviteFriendsMessage"), FacebookCombo.dialogs);
 	}
 
 	[Fact]

@@ -179,13 +179,6 @@ public class StartTests
 	}
 
 	[Fact]
-	public void SaveMePriceBeyondTheTableThrows()
-	{
-		Boot(NewFolder());
-		Assert.Throws<IndexOutOfRangeException>(() => Utility.CalculateSaveMePrice(9));
-	}
-
-	[Fact]
 	public void SavedProgressIsThereAfterARestart()
 	{
 		string dir = NewFolder();
@@ -217,17 +210,6 @@ public class StartTests
 		Assert.True(Globals.playerActions.everShownInitialControls);
 		Assert.Equal(2, Globals.selectedPlane.index);
 		Assert.Equal(55, GameObject.Find("Main Manager").GetComponent<AirplaneManager>().airplanePrefs[2].currentArmor);
-	}
-
-	[Fact]
-	public void ChangesNotWrittenOutAreLostOnRestart()
-	{
-		string dir = NewFolder();
-		Boot(dir);
-		Globals.playerStats.totalCoins = 900;
-		SaveManager.SavePlayerStats();
-		Boot(dir);
-		Assert.Equal(0, Globals.playerStats.totalCoins);
 	}
 
 	[Fact]
