@@ -3,6 +3,7 @@ using System.IO;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Run;
 
 public class FlightTests
 {
@@ -11,22 +12,16 @@ public class FlightTests
 	static InGameInputManager Input() { return GameObject.Find("Input Manager").GetComponent<InGameInputManager>(); }
 	static LandscapeManager Land() { return GameObject.Find("Landscape Manager").GetComponent<LandscapeManager>(); }
 
-	static void Until(string scene)
-	{
-		for (int i = 0; i < 3000 && Application.loadedLevelName != scene; i++) Engine.Frame();
-		Assert.Equal(scene, Application.loadedLevelName);
-	}
 
 	// A fresh program in a run, with the tutorials already seen so no message box pauses it.
 	static void StartRun()
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "flight-" + Guid.NewGuid().ToString("N"));
+		string dir = NewFolder();
 		Directory.CreateDirectory(dir);
 		Host.Out = TextWriter.Null;
 		Host.Boot(dir);
 		Until("menuScene");
-		TutorialManager t = Globals.tutorialManager;
-		t.shownPutFingerTutorial = t.shownMoveHorizontalTutorial = t.shownMoveVerticalTutorial = t.shownBossTutorial = t.shownBossTutorial2 = true;
+		SkipTutorials();
 		Utility.StartGame();
 		Until("gameScene");
 		Engine.Frames(5);

@@ -5,12 +5,11 @@ using Xunit;
 
 public class HudTests
 {
-	string dir = Path.Combine(Path.GetTempPath(), "hud-" + Guid.NewGuid().ToString("N"));
+	string dir = Run.NewFolder();
 
 	static void Until(string scene)
 	{
-		for (int i = 0; i < 3000 && Application.loadedLevelName != scene; i++) Engine.Frame();
-		Assert.Equal(scene, Application.loadedLevelName);
+		Run.Until(scene);
 		Engine.Frames(60);
 		Assert.Empty(Engine.Errors);
 	}

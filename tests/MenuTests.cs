@@ -11,7 +11,7 @@ public class MenuTests
 	{
 		if (fresh)
 		{
-			dir = Path.Combine(Path.GetTempPath(), "menu-" + Guid.NewGuid().ToString("N"));
+			dir = Run.NewFolder();
 			Directory.CreateDirectory(dir);
 		}
 		Host.Out = TextWriter.Null;
@@ -22,8 +22,7 @@ public class MenuTests
 
 	static void Until(string scene)
 	{
-		for (int i = 0; i < 3000 && Application.loadedLevelName != scene; i++) Engine.Frame();
-		Assert.Equal(scene, Application.loadedLevelName);
+		Run.Until(scene);
 		Engine.Frames(60);
 	}
 

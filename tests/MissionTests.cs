@@ -7,7 +7,7 @@ public class MissionTests
 {
 	static string NewFolder()
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "missions-" + Guid.NewGuid().ToString("N"));
+		string dir = Run.NewFolder();
 		Directory.CreateDirectory(dir);
 		return dir;
 	}

@@ -3,12 +3,13 @@ using System.IO;
 using Prime31;
 using UnityEngine;
 using Xunit;
+using static Run;
 
 public class PluginTests
 {
 	static void Boot()
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "plugins-" + Guid.NewGuid().ToString("N"));
+		string dir = NewFolder();
 		Directory.CreateDirectory(dir);
 		Host.Out = TextWriter.Null;
 		Host.Boot(dir);
@@ -16,18 +17,12 @@ public class PluginTests
 		Engine.Frames(60);
 	}
 
-	static void Until(string scene)
-	{
-		for (int i = 0; i < 3000 && Application.loadedLevelName != scene; i++) Engine.Frame();
-		Assert.Equal(scene, Application.loadedLevelName);
-	}
 
 	// A run with the tutorials seen, the boost buttons in and only 100 coins.
 	static void Play()
 	{
 		Boot();
-		TutorialManager t = Globals.tutorialManager;
-		t.shownPutFingerTutorial = t.shownMoveHorizontalTutorial = t.shownMoveVerticalTutorial = t.shownBossTutorial = t.shownBossTutorial2 = true;
+		SkipTutorials();
 		Utility.StartGame();
 		Until("gameScene");
 		Engine.Frames(60);

@@ -3,14 +3,10 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Run;
 
 public class StartTests
 {
-	static string NewFolder()
-	{
-		return Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
-	}
-
 	static StringWriter Boot(string dir)
 	{
 		StringWriter output = new StringWriter();
@@ -21,8 +17,7 @@ public class StartTests
 
 	static void Until(string scene)
 	{
-		for (int i = 0; i < 600 && Application.loadedLevelName != scene; i++) Engine.Frame();
-		Assert.Equal(scene, Application.loadedLevelName);
+		Run.Until(scene, 600);
 	}
 
 	static HandicapPoolManager Pools() { return GameObject.Find("Main Manager").GetComponent<HandicapPoolManager>(); }
