@@ -23,6 +23,7 @@ public static class Host
 		Engine.RegisterScene("menuScene", MenuScene.Build);
 		Engine.RegisterScene("gameScene", GameScene.Build);
 		Engine.SceneLoaded += name => Print("scene: " + name);
+		Engine.Output = Print;
 		Engine.LoadSceneNow("mainScene");
 	}
 
@@ -73,6 +74,12 @@ public static class Host
 				if (Enum.TryParse(rest, true, out key)) Input.PressKey(key); else Print(rest + ": unknown key");
 				break;
 			case "show": Show(rest); break;
+			case "where": Where(rest); break;
+			case "gamepad": Input.SetGamepad(new Vector2(Number(args[0]), Number(args[1]))); break;
+			case "background": Engine.Background(); break;
+			case "internet":
+				Application.internetReachability = rest == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
+				break;
 			default: Print("unknown command: " + line); break;
 		}
 		string result = printed.ToString();
@@ -109,6 +116,13 @@ public static class Host
 		UIButton button = go.GetComponent<UIButton>();
 		if (button != null) s += " enabled=" + (button.isEnabled ? "true" : "false");
 		Print(s);
+	}
+
+	static void Where(string name)
+	{
+		GameObject go = Engine.FindAny(name);
+		if (go == null) { Print(name + ": not found"); return; }
+		Print(name + ": pos=" + go.transform.position + " rot=" + go.transform.eulerAngles);
 	}
 
 	static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }

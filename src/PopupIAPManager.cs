@@ -11,6 +11,7 @@ public class PopupIAPManager : MonoBehaviour
     private string lastProductId = string.Empty;
     private int lastNeededCoin;
     private int lastNeededGem;
+    private int lastPrice;
     private bool lastIsCoin = true;
     
     private GameObject targetObj;
@@ -50,6 +51,7 @@ public class PopupIAPManager : MonoBehaviour
         }
 
         lastIsCoin = true;
+        lastPrice = value;
         // Shortfall between the price and the current balance. For example, a 45000 price with
         // 10000 coins gives 35000, which picks coin2x (60000).
         lastNeededCoin = value - Globals.playerStats.totalCoins;
@@ -110,6 +112,7 @@ public class PopupIAPManager : MonoBehaviour
         }
 
         lastIsCoin = false;
+        lastPrice = value;
         lastNeededGem = value - Globals.playerStats.totalGems;
         int sellSum = 0;
         string priceText;
@@ -172,14 +175,14 @@ public class PopupIAPManager : MonoBehaviour
         bool purchaseSuccessed = false;
         if (lastIsCoin)
         {
-            // Success is judged by the balance after the purchase compared with the stored
-            // shortfall, not by the store result itself.
-            if (Globals.playerStats.totalCoins >= lastNeededCoin)
+            // Success is judged by the balance after the purchase covering the price of the
+            // action that opened the popup, not by the store result itself.
+            if (Globals.playerStats.totalCoins >= lastPrice)
             {
                 purchaseSuccessed = true;
             }
         }
-        else if (Globals.playerStats.totalGems >= lastNeededGem)
+        else if (Globals.playerStats.totalGems >= lastPrice)
         {
             purchaseSuccessed = true;
         }

@@ -10,7 +10,6 @@ public class SocialFriend
 	public int Score;
 	public Texture2D Image;
 	public bool ImageLoaded;
-	public bool IsMe;
 
 	public SocialFriend(string userId, string name, int score, Texture2D image, bool imageLoaded, bool isMe)
 	{
@@ -19,7 +18,6 @@ public class SocialFriend
 		Score = score;
 		Image = image;
 		ImageLoaded = imageLoaded;
-		IsMe = isMe;
 	}
 
 	// Short enough for the target score panel.

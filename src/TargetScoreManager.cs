@@ -10,10 +10,12 @@ public class TargetScoreManager
 
 	private List<SocialFriend> friends = new List<SocialFriend>();
 
-	// Takes the run's targets from the Facebook friends, lowest score first.
+	// Takes the run's targets from the Facebook friends and the player's own best, lowest score first.
 	public void Reset()
 	{
 		friends = new List<SocialFriend>(TPFacebookManager.fbFriendList);
+		TPFacebookManager.myAvatar.Score = Globals.playerStats.localMaxScore;
+		friends.Add(TPFacebookManager.myAvatar);
 		friends.Sort((a, b) => a.Score.CompareTo(b.Score));
 	}
 

@@ -127,7 +127,7 @@ public class FlightTests
 		Vector3 pull = Camera.main.transform.position - (Plane().position + new Vector3(-30f, 8f, 0f));
 		// The pull is up and sideways toward the magnet, capped at 60 × 0.1.
 		Assert.Equal(6f, pull.magnitude, 1);
-		Assert.True(pull.y > 0f && Mathf.Sign(pull.z) == Mathf.Sign(magnet.position.z - Plane().position.z));
+		Assert.True(pull.y > 0f && pull.z * (magnet.position.z - Plane().position.z) > 0f);
 	}
 
 	[Fact]

@@ -22,7 +22,8 @@ public class MenuTests
 
 	static void Until(string scene)
 	{
-		Run.Until(scene);
+		for (int i = 0; i < 3000 && Application.loadedLevelName != scene; i++) Engine.Frame();
+		Assert.Equal(scene, Application.loadedLevelName);
 		Engine.Frames(60);
 	}
 

@@ -30,7 +30,7 @@ public class StartTests
 		StringWriter output = Boot(NewFolder());
 		Until("menuScene");
 		Assert.Equal(new[] { "scene: mainScene", "scene: loadingScene", "scene: menuScene" },
-			output.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries).Select(l => l.Trim()));
+			output.ToString().Split('\n').Where(l => l.StartsWith("scene:")).Select(l => l.Trim()));
 		Assert.Empty(Engine.Errors);
 		Assert.Equal(220, Pools().turretAmmoPool.Count);
 		Assert.Equal(3, GameObject.Find("Main Manager").GetComponent<TerrainPoolManager>().goStraightTerrains.Count);

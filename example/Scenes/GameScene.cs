@@ -80,8 +80,9 @@ public static class GameScene
 			GameObject boss = SceneKit.Obj("Boss" + i);
 			SceneKit.Add<BossHandler>(boss);
 			Part("Reference", boss, Vector3.zero);
-			Turret("Turret1", boss, new Vector3(-6, 0, 0));
-			Turret("Turret2", boss, new Vector3(6, 0, 0));
+			// Close beside the boss's Reference, that the shells aimed from it meet the plane.
+			Turret("Turret1", boss, new Vector3(-1, 0, 0));
+			Turret("Turret2", boss, new Vector3(1, 0, 0));
 			handicaps.bossPrefabs.Add(Prefab(boss));
 		}
 	}

@@ -1,5 +1,7 @@
-// Stand-in for the AdMob plug-in: banners and interstitials load on the next frame and raise their events.
+// Stand-in for the AdMob plug-in: banners and interstitials load on the next frame and raise their
+// events; what a player would see is printed.
 using System;
+using UnityEngine;
 
 public class AdMob
 {
@@ -17,6 +19,7 @@ public class AdMob
 	{
 		bannersCreated++;
 		bannerShown = true;
+		Engine.Output("AdMob: banner shown");
 		PluginCallbacks.Later(() => { if (receivedAdEvent != null) receivedAdEvent(); });
 	}
 
@@ -36,5 +39,6 @@ public class AdMob
 		if (!interstitialReady) return;
 		interstitialReady = false;
 		interstitialsShown++;
+		Engine.Output("AdMob: interstitial shown");
 	}
 }

@@ -1,6 +1,8 @@
-// Stand-in for the Chartboost plug-in: caching succeeds at once; showing raises the finished event.
+// Stand-in for the Chartboost plug-in: caching succeeds at once; showing is printed and raises the
+// finished event.
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 public class Chartboost
 {
@@ -8,7 +10,7 @@ public class Chartboost
 	public static Action didCacheMoreAppsEvent, didFailToCacheMoreAppsEvent;
 
 	// Read back by tests.
-	public static int cacheRequests, interstitialsShown, moreAppsShown;
+	public static int cacheRequests, interstitialsShown;
 	static List<string> cached = new List<string>();
 
 	public static void init(string androidAppId, string androidAppSignature, string iosAppId, string iosAppSignature, bool shouldRequestInterstitialsInFirstSession) { }
@@ -26,6 +28,7 @@ public class Chartboost
 	{
 		cached.Remove(location);
 		interstitialsShown++;
+		Engine.Output("Chartboost: interstitial shown (" + location + ")");
 		if (didFinishInterstitialEvent != null) didFinishInterstitialEvent(location);
 	}
 
@@ -34,5 +37,5 @@ public class Chartboost
 		if (didCacheMoreAppsEvent != null) didCacheMoreAppsEvent();
 	}
 
-	public static void showMoreApps() { moreAppsShown++; }
+	public static void showMoreApps() { Engine.Output("Chartboost: more apps shown"); }
 }

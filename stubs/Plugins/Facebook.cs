@@ -1,7 +1,9 @@
 // Stand-in for Prime31's Facebook graph calls, answered at once by a local server: no session
-// before login; the app's scores are the player's posted best and the friends a test adds.
+// before login; the app's scores are the player's posted best and the friends a test adds or the
+// file named by FRIENDS holds (`ID NAME SCORE` lines); a posted score is printed.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 
@@ -62,6 +64,13 @@ namespace Prime31
 				return;
 			}
 			List<object> data = new List<object>(friendScores);
+			string file = Environment.GetEnvironmentVariable("FRIENDS");
+			if (!string.IsNullOrEmpty(file))
+				foreach (string line in File.ReadAllLines(file))
+				{
+					string[] p = line.Trim().Split(' ');
+					if (p.Length >= 3) data.Add(ScoreEntry(p[0], string.Join(" ", p, 1, p.Length - 2), int.Parse(p[p.Length - 1])));
+				}
 			if (postedScores.Count > 0) data.Add(ScoreEntry(playerId, "Local Player", postedScores.Max()));
 			completionHandler(null, new Dictionary<string, object> { { "data", data } });
 		}
@@ -69,6 +78,7 @@ namespace Prime31
 		public void postScore(int score, Action<bool> completionHandler)
 		{
 			postedScores.Add(score);
+			Engine.Output("Facebook: score " + score + " posted");
 			completionHandler(true);
 		}
 	}

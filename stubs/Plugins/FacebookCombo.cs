@@ -1,7 +1,8 @@
 // Stand-in for Prime31's FacebookCombo: login opens a local player's session (read permissions only),
 // reauthorizing grants publish_actions (unless a test sets Facebook.grantsPublish false); dialogs
-// are kept in `dialogs`.
+// are kept in `dialogs`; logins, permissions asked, dialogs and shares are printed.
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace Prime31
 {
@@ -16,6 +17,7 @@ namespace Prime31
 		public static void login()
 		{
 			Facebook.sessionOpen = true;
+			Engine.Output("Facebook: login");
 			Facebook.permissions = new List<string> { "basic_info" };
 			if (FacebookManager.sessionOpenedEvent != null) FacebookManager.sessionOpenedEvent();
 		}
@@ -28,6 +30,7 @@ namespace Prime31
 
 		public static void reauthorizeWithPublishPermissions(string[] permissions, FacebookSessionDefaultAudience defaultAudience)
 		{
+			Engine.Output("Facebook: permissions asked: " + string.Join(", ", permissions));
 			if (Facebook.grantsPublish)
 			{
 				Facebook.permissions.AddRange(permissions);
@@ -42,12 +45,14 @@ namespace Prime31
 		public static void showDialog(string dialogType, Dictionary<string, string> parameters)
 		{
 			dialogs.Add(dialogType + ": " + parameters["message"]);
+			Engine.Output("Facebook: dialog " + dialogs[dialogs.Count - 1]);
 			if (FacebookManager.dialogCompletedWithUrlEvent != null) FacebookManager.dialogCompletedWithUrlEvent("fbconnect://success");
 		}
 
 		public static void showFacebookShareDialog(Dictionary<string, object> parameters)
 		{
 			dialogs.Add("share: " + parameters["caption"]);
+			Engine.Output("Facebook: " + dialogs[dialogs.Count - 1]);
 		}
 	}
 }

@@ -1,7 +1,9 @@
 // Stand-in for the store plug-in: lists every requested SKU with a price; every purchase answers
-// unpaid on the next frame unless a test calls SetPurchasesSucceed(true).
+// unpaid on the next frame unless a test calls SetPurchasesSucceed(true). Purchases and answers are
+// printed.
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 public class IAP
 {
@@ -30,8 +32,10 @@ public class IAP
 
 	static void Answer(string productId, bool owned, Action<bool, string> completionHandler)
 	{
+		Engine.Output("IAP: purchase of " + productId + " asked");
 		PluginCallbacks.Later(() =>
 		{
+			Engine.Output("IAP: " + productId + (purchasesSucceed ? " paid" : " unpaid"));
 			if (purchasesSucceed && owned) AddOwnedForRestore(productId);
 			completionHandler(purchasesSucceed, purchasesSucceed ? null : "unpaid");
 		});

@@ -1,6 +1,7 @@
 // Stand-in for the Vungle plug-in: an ad is always available and is reported watched to its end
-// (a test may set watchedSeconds lower).
+// (a test may set watchedSeconds lower); the showing and how it ended are printed.
 using System;
+using UnityEngine;
 
 public class Vungle
 {
@@ -17,7 +18,9 @@ public class Vungle
 	public static void displayAdvert(bool showCloseButtonOnIOS)
 	{
 		adsShown++;
+		Engine.Output("Vungle: video shown");
 		if (onAdStartedEvent != null) onAdStartedEvent();
+		Engine.Output("Vungle: video watched " + watchedSeconds + " of " + videoLength + " s");
 		if (onAdViewedEvent != null) onAdViewedEvent(watchedSeconds, videoLength);
 		if (onAdEndedEvent != null) onAdEndedEvent();
 	}

@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq.Expressions;
 using System.Reflection;
 
 namespace UnityEngine
@@ -11,7 +10,7 @@ namespace UnityEngine
 	{
 		sealed class Messages
 		{
-			public Func<MonoBehaviour, object> awake, start, update, lateUpdate, fixedUpdate, onEnable, onDisable, onDestroy;
+			public MethodInfo awake, start, update, lateUpdate, fixedUpdate, onEnable, onDisable, onDestroy;
 			public readonly Dictionary<string, MethodInfo> byName = new Dictionary<string, MethodInfo>();
 		}
 
@@ -25,11 +24,13 @@ namespace UnityEngine
 		static HashSet<long> touching = new HashSet<long>(), nowTouching = new HashSet<long>();
 		static readonly List<SphereCollider> colliders = new List<SphereCollider>();
 		static MonoBehaviour[] buffer = new MonoBehaviour[64];
-		static bool building;
+		static bool building, resuming;
 		static double fixedAccumulator;
 		internal static string pendingLevel;
 
 		public static event Action<string> SceneLoaded;
+		// Where the plug-in stand-ins print what a player would see or what would leave the device.
+		public static Action<string> Output = line => { };
 		// Exceptions the game's messages threw (logged and skipped, as Unity does).
 		public static readonly List<string> Errors = new List<string>();
 
@@ -40,7 +41,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in behaviours) b.destroyed = true;
 			objects.Clear(); prefabs.Clear(); behaviours.Clear(); coroutines.Clear(); toDestroy.Clear();
 			touching.Clear(); scenes.Clear(); Errors.Clear();
-			SceneLoaded = null; pendingLevel = null; building = false; fixedAccumulator = 0;
+			SceneLoaded = null; pendingLevel = null; building = resuming = false; fixedAccumulator = 0;
 			Time.scaledTime = Time.realTime = 0; Time.timeScale = 1; Time.frameCount = 0; Time.inFixed = false;
 			Input.Reset();
 			Screen.width = 1280; Screen.height = 720; Screen.dpi = 0; Screen.sleepTimeout = SleepTimeout.SystemSetting;
@@ -78,6 +79,7 @@ namespace UnityEngine
 			Time.scaledTime += Time.deltaTime;
 			Input.BeginFrame();
 			int n = Snapshot();
+			if (resuming) { resuming = false; Broadcast(n, "OnApplicationPause", false); }
 			for (int i = 0; i < n; i++)
 			{
 				MonoBehaviour b = buffer[i];
@@ -108,6 +110,19 @@ namespace UnityEngine
 				Compact();
 			}
 			if (pendingLevel != null) LoadSceneNow(pendingLevel);
+		}
+
+		// The app goes to the background: OnApplicationPause(true) now, (false) on the next frame.
+		public static void Background()
+		{
+			Broadcast(Snapshot(), "OnApplicationPause", true);
+			resuming = true;
+		}
+
+		static void Broadcast(int n, string name, object value)
+		{
+			for (int i = 0; i < n; i++)
+				if (buffer[i].live && !buffer[i].destroyed) Call(buffer[i], name, value);
 		}
 
 		public static void MakePrefab(GameObject go)
@@ -144,7 +159,7 @@ namespace UnityEngine
 			return n;
 		}
 
-		static void Each(int n, Func<Messages, Func<MonoBehaviour, object>> pick, string what)
+		static void Each(int n, Func<Messages, MethodInfo> pick, string what)
 		{
 			for (int i = 0; i < n; i++)
 			{
@@ -153,10 +168,10 @@ namespace UnityEngine
 			}
 		}
 
-		static object Run(MonoBehaviour b, Func<MonoBehaviour, object> f, string what)
+		static object Run(MonoBehaviour b, MethodInfo f, string what)
 		{
 			if (f == null) return null;
-			try { return f(b); }
+			try { return f.Invoke(b, null); }
 			catch (Exception e) { Log(b, what, e); return null; }
 		}
 
@@ -175,9 +190,9 @@ namespace UnityEngine
 			if (messages.TryGetValue(t, out m)) return m;
 			m = new Messages
 			{
-				awake = Compile(t, "Awake"), start = Compile(t, "Start"), update = Compile(t, "Update"),
-				lateUpdate = Compile(t, "LateUpdate"), fixedUpdate = Compile(t, "FixedUpdate"),
-				onEnable = Compile(t, "OnEnable"), onDisable = Compile(t, "OnDisable"), onDestroy = Compile(t, "OnDestroy")
+				awake = Message(t, "Awake"), start = Message(t, "Start"), update = Message(t, "Update"),
+				lateUpdate = Message(t, "LateUpdate"), fixedUpdate = Message(t, "FixedUpdate"),
+				onEnable = Message(t, "OnEnable"), onDisable = Message(t, "OnDisable"), onDestroy = Message(t, "OnDestroy")
 			};
 			messages[t] = m;
 			return m;
@@ -192,14 +207,10 @@ namespace UnityEngine
 			return null;
 		}
 
-		static Func<MonoBehaviour, object> Compile(Type t, string name)
+		static MethodInfo Message(Type t, string name)
 		{
 			MethodInfo mi = Find(t, name);
-			if (mi == null || mi.GetParameters().Length != 0) return null;
-			ParameterExpression p = Expression.Parameter(typeof(MonoBehaviour));
-			Expression call = Expression.Call(Expression.Convert(p, t), mi);
-			Expression body = mi.ReturnType == typeof(void) ? Expression.Block(call, Expression.Constant(null)) : (Expression)Expression.Convert(call, typeof(object));
-			return Expression.Lambda<Func<MonoBehaviour, object>>(body, p).Compile();
+			return mi == null || mi.GetParameters().Length != 0 ? null : mi;
 		}
 
 		// Calls a method by name on a behaviour (none or one argument); null when it has none.
@@ -274,13 +285,6 @@ namespace UnityEngine
 
 		internal static GameObject Find(string name)
 		{
-			if (name.Contains("/"))
-			{
-				string[] p = name.TrimStart('/').Split(new[] { '/' }, 2);
-				GameObject root = Find(p[0]);
-				Transform t = root == null ? null : root.transform.Find(p[1]);
-				return t != null && t.go.activeInHierarchy ? t.go : null;
-			}
 			foreach (GameObject go in objects)
 				if (!go.destroyed && go.name == name && go.activeInHierarchy) return go;
 			return null;
@@ -370,7 +374,6 @@ namespace UnityEngine
 			if (!more) { c.done = true; return; }
 			object y = c.routine.Current;
 			if (y is WaitForSeconds) c.resumeAt = Time.scaledTime + ((WaitForSeconds)y).seconds - 1e-6;
-			c.waitFor = y as Coroutine;
 		}
 
 		static void StepCoroutines()
@@ -380,7 +383,6 @@ namespace UnityEngine
 			{
 				if (c.done || c.lastFrame == Time.frameCount) continue;
 				if (c.owner.destroyed) { c.done = true; continue; }
-				if (c.waitFor != null && !c.waitFor.done) continue;
 				if (Time.scaledTime < c.resumeAt) continue;
 				Step(c);
 			}
@@ -459,7 +461,7 @@ namespace UnityEngine
 			return g;
 		}
 
-		// Serialized fields (public or [SerializeField]); every field of the stand-ins' own components.
+		// Serialized (public) fields; every field of the stand-ins' own components.
 		static FieldInfo[] Fields(Type type)
 		{
 			FieldInfo[] fs;
@@ -468,7 +470,7 @@ namespace UnityEngine
 			bool stub = type.Assembly == typeof(Engine).Assembly;
 			for (Type t = type; t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (stub || f.IsPublic || f.IsDefined(typeof(SerializeField), false))) list.Add(f);
+					if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (stub || f.IsPublic)) list.Add(f);
 			return cloneFields[type] = list.ToArray();
 		}
 

@@ -7,7 +7,6 @@ namespace UnityEngine
 {
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 	public class HideInInspector : Attribute { }
-	public class SerializeField : Attribute { }
 
 	public class Object
 	{
@@ -134,8 +133,6 @@ namespace UnityEngine
 		{
 			return Engine.StartCoroutine(this, methodName, (IEnumerator)Engine.Call(this, methodName, value));
 		}
-		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, null, routine); }
-		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.name == methodName); }
 	}
 
 	public class YieldInstruction { }
@@ -146,7 +143,6 @@ namespace UnityEngine
 		internal string name;
 		internal IEnumerator routine;
 		internal double resumeAt;
-		internal Coroutine waitFor;
 		internal int lastFrame;
 		internal bool done;
 	}
@@ -157,7 +153,7 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		Vector3 localPos, localScl = Vector3.one;
 		Quaternion localRot = Quaternion.identity;
@@ -178,7 +174,7 @@ namespace UnityEngine
 			get { return parentT == null ? localRot : parentT.rotation * localRot; }
 			set { localRot = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
@@ -190,10 +186,8 @@ namespace UnityEngine
 			return new Vector3(s.x == 0 ? 0 : q.x / s.x, s.y == 0 ? 0 : q.y / s.y, s.z == 0 ? 0 : q.z / s.z);
 		}
 
-		public void Translate(Vector3 v) { position += rotation * v; }
 		public void Rotate(Vector3 eulers) { localRot = localRot * Quaternion.Euler(eulers); }
 		public void Rotate(Vector3 axis, float angle) { localRot = localRot * Quaternion.AngleAxis(angle, axis); }
-		public void LookAt(Vector3 target) { Vector3 d = target - position; if (d.sqrMagnitude > 0) rotation = Quaternion.LookRotation(d); }
 
 		public Transform parent { get { return parentT; } set { SetParent(value); } }
 		public void SetParent(Transform p, bool worldPositionStays = true)
@@ -228,6 +222,5 @@ namespace UnityEngine
 			return t;
 		}
 		public Transform FindChild(string name) { return Find(name); }
-		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 	}
 }

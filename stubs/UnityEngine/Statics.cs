@@ -37,11 +37,13 @@ namespace UnityEngine
 		static Touch[] current = new Touch[0];
 		static readonly HashSet<KeyCode> pending = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
 		static Vector3 accel;
+		static Vector2 stick;
+		static string[] joysticks = new string[0];
 
 		internal static void Reset()
 		{
-			held = heldLastFrame = false; pos = lastPos = default(Vector2); current = new Touch[0];
-			pending.Clear(); down.Clear(); accel = new Vector3(0, 0, -1);
+			held = heldLastFrame = false; pos = lastPos = stick = default(Vector2); current = new Touch[0];
+			pending.Clear(); down.Clear(); accel = new Vector3(0, 0, -1); joysticks = new string[0];
 		}
 		internal static void BeginFrame()
 		{
@@ -62,10 +64,11 @@ namespace UnityEngine
 		public static void SetAcceleration(Vector3 a) { accel = a; }
 		// Down for the next frame only.
 		public static void PressKey(KeyCode key) { pending.Add(key); }
+		// A gamepad connected, its stick held at s (-1..1).
+		public static void SetGamepad(Vector2 s) { joysticks = new[] { "Gamepad" }; stick = s; }
 
 		public static Touch[] touches { get { return current; } }
 		public static int touchCount { get { return current.Length; } }
-		public static Touch GetTouch(int index) { return current[index]; }
 		public static Vector3 acceleration { get { return accel; } }
 		public static Vector3 mousePosition { get { return pos; } }
 		public static bool GetMouseButton(int button) { return button == 0 && held; }
@@ -74,11 +77,11 @@ namespace UnityEngine
 		public static bool GetButton(string name) { return name == "Fire1" && (held || GetKey(KeyCode.LeftControl)); }
 		public static float GetAxis(string name)
 		{
-			if (name == "Horizontal") return (GetKey(KeyCode.RightArrow) ? 1 : 0) - (GetKey(KeyCode.LeftArrow) ? 1 : 0);
-			if (name == "Vertical") return (GetKey(KeyCode.UpArrow) ? 1 : 0) - (GetKey(KeyCode.DownArrow) ? 1 : 0);
+			if (name == "Horizontal") return Mathf.Clamp(stick.x + (GetKey(KeyCode.RightArrow) ? 1 : 0) - (GetKey(KeyCode.LeftArrow) ? 1 : 0), -1, 1);
+			if (name == "Vertical") return Mathf.Clamp(stick.y + (GetKey(KeyCode.UpArrow) ? 1 : 0) - (GetKey(KeyCode.DownArrow) ? 1 : 0), -1, 1);
 			return 0;
 		}
-		public static string[] GetJoystickNames() { return new string[0]; }
+		public static string[] GetJoystickNames() { return joysticks; }
 	}
 
 	public static class Screen
@@ -101,7 +104,7 @@ namespace UnityEngine
 		public static int targetFrameRate = -1;
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static List<string> openedURLs = new List<string>();
-		public static void OpenURL(string url) { openedURLs.Add(url); }
+		public static void OpenURL(string url) { openedURLs.Add(url); Engine.Output("url: " + url); }
 		// Loads at the end of the frame, through the builder registered for the name.
 		public static void LoadLevel(string name) { Engine.pendingLevel = name; }
 	}
