@@ -2,8 +2,7 @@
 /// Shared state of the menus: which panel is up, the button animation timing and the garage
 /// carousel's layout.
 /// </summary>
-public class MenuGlobals
-{
+public class MenuGlobals {
 	public static MenuState menuState = MenuState.MainMenu;
 	public static GaragePanel activeGaragePanel = GaragePanel.Plane;
 	

@@ -4,8 +4,7 @@ using UnityEngine;
 /// The menu: opens and closes the panels, keeps the button mode, hides the panels that have moved
 /// out, fades the transparent background, shows the banner and sells the two permanent items.
 /// </summary>
-public class MenuManager : MonoBehaviour
-{
+public class MenuManager : MonoBehaviour {
 	private MenuPopupTweener panelMainMenu;
 	private MenuPopupTweener panelGarage;
 	private MenuPopupTweener panelFreeCoins;
@@ -25,8 +24,7 @@ public class MenuManager : MonoBehaviour
 	
 	private float lastRealTime;
 	
-	void Awake()
-	{
+	void Awake() {
 		// The other menu behaviours hide some of these in their Awake, so this one is added first.
 		panelMainMenu = GameObject.Find("panelMainMenu").GetComponent<MenuPopupTweener>();
 		panelGarage = GameObject.Find("panelGarage").GetComponent<MenuPopupTweener>();
@@ -53,16 +51,14 @@ public class MenuManager : MonoBehaviour
 		TPFacebookManager.fbLoggedIn += OnFBLoggedIn;
 	}
 	
-	void OnDestroy()
-	{
+	void OnDestroy() {
 		TPIAPManager.iapPurchaseNonconsumableSuccessEvent -= OnPermanentItemOwned;
 		TPIAPManager.iapPurchaseRestoreEvent -= OnPermanentItemOwned;
 		TPIAPManager.iapPurchaseNonconsumableFailEvent -= OnPurchaseFail;
 		TPFacebookManager.fbLoggedIn -= OnFBLoggedIn;
 	}
 	
-	void Start()
-	{
+	void Start() {
 		panelGarage.gameObject.SetActive(false);
 		panelFreeCoins.gameObject.SetActive(false);
 		panelDifficulty.SetActive(false);
@@ -73,8 +69,7 @@ public class MenuManager : MonoBehaviour
 		TPIAPManager.RestoreCompletedTransactions();
 	}
 	
-	void Update()
-	{
+	void Update() {
 		float delta = Time.realtimeSinceStartup - lastRealTime;
 		lastRealTime = Time.realtimeSinceStartup;
 		
@@ -84,8 +79,7 @@ public class MenuManager : MonoBehaviour
 		
 		// Panels that have moved out are hidden 2 s later.
 		MenuGlobals.menuGarbageCollectorTimer += delta;
-		if (MenuGlobals.menuGarbageCollectorTimer > 2f)
-		{
+		if (MenuGlobals.menuGarbageCollectorTimer > 2f) {
 			Hide(panelMainMenu.gameObject, MenuGlobals.menuState != MenuState.MainMenu);
 			Hide(panelDifficulty, MenuGlobals.menuState != MenuState.DifficultyMenu);
 			Hide(panelGarage.gameObject, MenuGlobals.menuState != MenuState.GarageMenu);
@@ -105,24 +99,20 @@ public class MenuManager : MonoBehaviour
 			OnBackClicked();
 	}
 	
-	private void Hide(GameObject panel, bool movedOut)
-	{
+	private void Hide(GameObject panel, bool movedOut) {
 		if (movedOut && panel.activeSelf)
 			panel.SetActive(false);
 	}
 	
-	public void ActivateTransparentBackground()
-	{
+	public void ActivateTransparentBackground() {
 		isTransparentBackgroundActive = true;
 	}
 	
-	public void DeactivateTransparentBackground()
-	{
+	public void DeactivateTransparentBackground() {
 		isTransparentBackgroundActive = false;
 	}
 	
-	public void ActivateMainMenu(float delay)
-	{
+	public void ActivateMainMenu(float delay) {
 		MenuGlobals.menuAnimationTimer = 0f;
 		MenuGlobals.menuButtonGlobalDelay = delay;
 		MenuGlobals.menuState = MenuState.MainMenu;
@@ -134,8 +124,7 @@ public class MenuManager : MonoBehaviour
 	/// <summary>
 	/// Moves the main menu out and opens the given state's panel after it.
 	/// </summary>
-	private bool LeaveMainMenu(MenuState state)
-	{
+	private bool LeaveMainMenu(MenuState state) {
 		if (MenuGlobals.menuButtonMode != MenuButtonMode.Enabled || MenuGlobals.menuState != MenuState.MainMenu)
 			return false;
 		
@@ -149,45 +138,39 @@ public class MenuManager : MonoBehaviour
 		return true;
 	}
 	
-	private void OpenPanel(MenuPopupTweener panel)
-	{
+	private void OpenPanel(MenuPopupTweener panel) {
 		panel.gameObject.SetActive(true);
 		panel.MoveIn();
 	}
 	
-	private void ClosePanel(MenuPopupTweener panel)
-	{
+	private void ClosePanel(MenuPopupTweener panel) {
 		MenuGlobals.menuAnimationTimer = 0f;
 		MenuGlobals.menuButtonGlobalDelay = 0f;
 		MenuGlobals.menuGarbageCollectorTimer = 0f;
 		panel.MoveOut();
 	}
 	
-	public void OnPlayClicked()
-	{
+	public void OnPlayClicked() {
 		if (!LeaveMainMenu(MenuState.DifficultyMenu))
 			return;
 		panelDifficulty.SetActive(true);
 		menuDifficultyManager.ActivateDifficultyMenu(MenuGlobals.menuButtonMoveOutTime);
 	}
 	
-	public void OnGarageClicked()
-	{
+	public void OnGarageClicked() {
 		if (!LeaveMainMenu(MenuState.GarageMenu))
 			return;
 		MenuGlobals.activeGaragePanel = GaragePanel.Plane;
 		OpenPanel(panelGarage);
 	}
 	
-	public void OnControlsClicked()
-	{
+	public void OnControlsClicked() {
 		if (!LeaveMainMenu(MenuState.ControlsMenu))
 			return;
 		menuControlsManager.ActivateControlsMenu(MenuGlobals.menuButtonMoveOutTime);
 	}
 	
-	public void OnFreeCoinsClicked()
-	{
+	public void OnFreeCoinsClicked() {
 		if (!LeaveMainMenu(MenuState.FreeCoinsMenu))
 			return;
 		menuFreeCoinsManager.CheckForInternet();
@@ -198,30 +181,25 @@ public class MenuManager : MonoBehaviour
 	/// Back (button or Escape) closes the top layer: the message box, the control picker, the
 	/// calibration, then the open panel, which returns to the main menu.
 	/// </summary>
-	public void OnBackClicked()
-	{
+	public void OnBackClicked() {
 		if (MenuGlobals.menuButtonMode != MenuButtonMode.Enabled)
 			return;
 		
-		if (messageBoxManager.IsActive())
-		{
+		if (messageBoxManager.IsActive()) {
 			if (messageBoxManager.CanBeClosed())
 				messageBoxManager.OnMessageBoxCloseClicked();
 			return;
 		}
-		if (MenuGlobals.isPanelInitialControlsActive)
-		{
+		if (MenuGlobals.isPanelInitialControlsActive) {
 			menuDifficultyManager.OnInitialControlsCloseClicked();
 			return;
 		}
-		if (MenuGlobals.isPanelCalibrationsActive)
-		{
+		if (MenuGlobals.isPanelCalibrationsActive) {
 			menuControlsManager.OnCalibrationCloseClicked();
 			return;
 		}
 		
-		switch (MenuGlobals.menuState)
-		{
+		switch (MenuGlobals.menuState) {
 			case MenuState.DifficultyMenu:
 				menuDifficultyManager.DeactivateDifficultyMenu(0f);
 				MenuGlobals.menuGarbageCollectorTimer = 0f;
@@ -243,45 +221,37 @@ public class MenuManager : MonoBehaviour
 		ActivateMainMenu(MenuGlobals.menuButtonMoveOutTime);
 	}
 	
-	public void OnRemoveAdsClicked()
-	{
+	public void OnRemoveAdsClicked() {
 		if (!Globals.playerStats.hasPermanentRemoveAds)
 			TPIAPManager.PurchaseNonconsumableProduct("removeads");
 	}
 	
-	public void OnDoubleCoinsClicked()
-	{
+	public void OnDoubleCoinsClicked() {
 		if (!Globals.playerStats.hasPermanentDoubleCoin)
 			TPIAPManager.PurchaseNonconsumableProduct("doublecoins");
 	}
 	
-	private void OnPermanentItemOwned(string productId)
-	{
-		if (productId == "removeads")
-		{
+	private void OnPermanentItemOwned(string productId) {
+		if (productId == "removeads") {
 			Globals.playerStats.hasPermanentRemoveAds = true;
 			TPAdmobManager.HideBanner();
 		}
-		else if (productId == "doublecoins")
-		{
+		else if (productId == "doublecoins") {
 			Globals.playerStats.hasPermanentDoubleCoin = true;
 		}
 		SaveManager.SavePlayerStats();
 		SaveManager.SaveAllGameData();
 	}
 	
-	private void OnPurchaseFail()
-	{
+	private void OnPurchaseFail() {
 		messageBoxManager.MoveIn(MessageBoxType.Info, LanguageHelper.GetMessageBoxPurchaseFailText(), LanguageHelper.GetMessageBoxOKText(), false, true, false);
 	}
 	
-	public void OnInviteFriendsClicked()
-	{
+	public void OnInviteFriendsClicked() {
 		TPFacebookManager.InviteFriendsToGame(Localization.Localize("InviteFriendsTitle"), Localization.Localize("InviteFriendsMessage"));
 	}
 	
-	private void OnFBLoggedIn()
-	{
+	private void OnFBLoggedIn() {
 		TPFacebookManager.FillMeAndFriends();
 	}
 }

@@ -5,8 +5,7 @@ using UnityEngine;
 /// starting MenuGlobals.menuButtonGlobalDelay seconds after the call. Sideways moves go out along
 /// x on the side the object sits; the others go out above.
 /// </summary>
-public class MenuPopupTweener : MonoBehaviour
-{
+public class MenuPopupTweener : MonoBehaviour {
 	public bool isIn;
 	
 	private Vector3 inPos;
@@ -17,42 +16,35 @@ public class MenuPopupTweener : MonoBehaviour
 	private float elapsed = -1f;
 	private float lastRealTime;
 	
-	void Awake()
-	{
+	void Awake() {
 		inPos = transform.localPosition;
 	}
 	
-	public void MoveIn()
-	{
+	public void MoveIn() {
 		MoveIn(false);
 	}
 	
-	public void MoveIn(bool sideways)
-	{
+	public void MoveIn(bool sideways) {
 		isIn = true;
 		Begin(OutPosition(sideways), inPos, MenuGlobals.menuButtonMoveInTime);
 	}
 	
-	public void MoveOut()
-	{
+	public void MoveOut() {
 		MoveOut(false);
 	}
 	
-	public void MoveOut(bool sideways)
-	{
+	public void MoveOut(bool sideways) {
 		isIn = false;
 		Begin(transform.localPosition, OutPosition(sideways), MenuGlobals.menuButtonMoveOutTime);
 	}
 	
-	private Vector3 OutPosition(bool sideways)
-	{
+	private Vector3 OutPosition(bool sideways) {
 		if (sideways)
 			return inPos + new Vector3((inPos.x < 0f ? -2f : 2f) * Screen.width, 0f, 0f);
 		return inPos + new Vector3(0f, 2f * Screen.height, 0f);
 	}
 	
-	private void Begin(Vector3 from, Vector3 to, float time)
-	{
+	private void Begin(Vector3 from, Vector3 to, float time) {
 		fromPos = from;
 		toPos = to;
 		duration = time;
@@ -62,8 +54,7 @@ public class MenuPopupTweener : MonoBehaviour
 		transform.localPosition = from;
 	}
 	
-	void Update()
-	{
+	void Update() {
 		if (elapsed < 0f)
 			return;
 		

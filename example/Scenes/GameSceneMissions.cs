@@ -21,14 +21,12 @@ public static class GameSceneMissions
 
 		GameObject level = SceneKit.Obj("panelLevelAward", panel);
 		SceneKit.Add<MenuPopupTweener>(level);
-		SceneKit.Label("lblLevelAwardTitle", level, "LEVEL UP");
 		SceneKit.Label("lblLevelAwardLevelValue", level);
 		SceneKit.Label("lblLevelAwardCoinValue", level);
 		SceneKit.Button("btnLevelAwardClose", level, gameManager, "MissionGUIManager", "OnLevelAwardCloseClicked");
 
 		GameObject rank = SceneKit.Obj("panelRankAward", panel);
 		SceneKit.Add<MenuPopupTweener>(rank);
-		SceneKit.Label("lblRankAwardTitle", rank, "RANK UP");
 		SceneKit.Label("lblRankAwardRankValue", rank);
 		SceneKit.Label("lblRankAwardCoinValue", rank);
 		SceneKit.Label("lblRankAwardGemValue", rank);

@@ -42,11 +42,10 @@ public static class MenuScene
 		SceneKit.Button("btnLeaderboards", main, null, "TPGameServicesManager", "ShowLeaderboards");
 		SceneKit.Button("btnAchievements", main, null, "TPGameServicesManager", "ShowAchievements");
 		SceneKit.Button("btnMoreApps", main, null, "TPChartboostManager", "ShowMoreApps");
-		GameObject daily = SceneKit.Obj("panelDailyMission", main);
-		SceneKit.Label("lblDailyMissionLine1", daily);
-		SceneKit.Label("lblDailyMissionLine2", daily);
+		SceneKit.Label("lblDailyMissionLine1", main);
+		SceneKit.Label("lblDailyMissionLine2", main);
 		for (int i = 1; i <= 5; i++)
-			SceneKit.Sprite("imgDailyMissionDay" + i + "Ok", SceneKit.Sprite("imgDailyMissionDay" + i + "Background", daily).gameObject);
+			SceneKit.Sprite("imgDailyMissionDay" + i + "Ok", SceneKit.Sprite("imgDailyMissionDay" + i + "Background", main).gameObject);
 
 		GameObject difficulty = SceneKit.Obj("panelDifficulty", ui);
 		SceneKit.Add<MenuItemTweenerWithoutAnchor>(SceneKit.Label("lblDifficultyHeader", difficulty).gameObject);
