@@ -44,8 +44,8 @@ static class Run
 	{
 		if (!tutorials) SkipTutorials();
 		Click("btnPlay");
-		Click("btnDifficultyEasy");
-		if (GameObject.Find("panelInitialControls") != null) Click("btnInitialControls2");
+		if (Globals.playerActions.everShownInitialControls) Host.Run("click btnDifficultyEasy");
+		else { Click("btnDifficultyEasy"); Host.Run("click btnInitialControls2"); }
 		Until("gameScene");
 	}
 
