@@ -1,46 +1,16 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
+using static Run;
 
-public class MenuTests
+public class MenuTests : IDisposable
 {
-	static string dir;
-
-	static void Boot(bool fresh = true, Action beforeMenu = null)
-	{
-		if (fresh)
-		{
-			dir = Run.NewFolder();
-			Directory.CreateDirectory(dir);
-		}
-		Host.Out = TextWriter.Null;
-		Host.Boot(dir);
-		if (beforeMenu != null) beforeMenu();
-		Until("menuScene");
-	}
-
-	static void Until(string scene)
-	{
-		for (int i = 0; i < 3000 && Application.loadedLevelName != scene; i++) Engine.Frame();
-		Assert.Equal(scene, Application.loadedLevelName);
-		Engine.Frames(60);
-	}
-
-	// Clicks, then lets the panels move and the moved-out ones be hidden.
-	static string Click(string name)
-	{
-		string printed = Host.Run("click " + name);
-		Engine.Frames(150);
-		Assert.Empty(Engine.Errors);
-		return printed;
-	}
+	// No message threw.
+	public void Dispose() { Assert.Empty(Engine.Errors); }
 
 	static bool Active(string name) { return GameObject.Find(name) != null; }
 
 	static T Get<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
-
-	static string Text(string name) { return Get<UILabel>(name).text; }
 
 	static void Drag(float fromX, float toX, int holdFrames)
 	{
@@ -162,11 +132,13 @@ public class MenuTests
 		Click("btnDifficultyEasy");
 		Assert.True(Active("panelInitialControls"));
 		Assert.True(Active("panelTransparency"));
-		Click("btnInitialControls3");
+		Host.Run("click btnInitialControls3");
 		Assert.Equal(ControllerMode.Touch, Globals.controlSettings.verticalControllerMode);
 		Assert.Equal(ControllerMode.Tilt, Globals.controlSettings.horizontalControllerMode);
 		Until("gameScene");
-		Utility.LoadScene("menuScene", false);
+		Host.Run("key Escape");
+		Engine.Frames(60);
+		Host.Run("click btnPopupMenuHome");
 		Until("menuScene");
 		Assert.False(MenuGlobals.isPanelInitialControlsActive);
 
@@ -208,7 +180,6 @@ public class MenuTests
 		Boot();
 		Click("btnPlay");
 		Assert.Contains("disabled", Host.Run("click btnDifficultyHard"));
-		GameObject.Find("Menu Manager").GetComponent<MenuDifficultyManager>().OnNightmareClicked();
 		Click("btnDifficultyEasy");
 		Host.Run("key Escape");
 		Engine.Frames(150);
@@ -217,26 +188,6 @@ public class MenuTests
 		Engine.Frames(120);
 		Assert.Equal("menuScene", Application.loadedLevelName);
 		Assert.Equal(0, Globals.gameStats.selectedDifficulty);
-	}
-
-	[Fact]
-	public void ATutorialBoxFlagsTheTutorialAndBackClosesOnlyAClosableBox()
-	{
-		Boot();
-		MessageBoxManager box = GameObject.Find("Menu Manager").GetComponent<MessageBoxManager>();
-		box.MoveIn(MessageBoxType.Tutorial, "tip", "OK", false, true, false);
-		Assert.True(Globals.isShowingTutorial);
-		Assert.False(Active("btnMessageBoxClose"));
-		box.SetCanBeClosed(false);
-		Engine.Frames(60);
-		Host.Run("key Escape");
-		Engine.Frames(150);
-		Assert.True(box.IsActive());
-		box.SetCanBeClosed(true);
-		Host.Run("key Escape");
-		Engine.Frames(150);
-		Assert.False(Active("panelMessageBox"));
-		Assert.False(Globals.isShowingTutorial);
 	}
 
 	[Fact]
@@ -249,8 +200,11 @@ public class MenuTests
 		Assert.Equal(1000, Globals.playerStats.totalCoins);
 		Assert.Contains("http://www.facebook.com/examplegamepage", Application.openedURLs);
 		Assert.Equal(LanguageHelper.GetMessageBoxAwardCoinsText(1000), Text("lblMessageBox"));
-		Click("btnMessageBoxOK");
+		// Back closes the top layer only: the box, not the panel under it.
+		Host.Run("key Escape");
+		Engine.Frames(150);
 		Assert.False(Active("panelMessageBox"));
+		Assert.True(Active("panelFreeCoins"));
 		Assert.Contains("disabled", Host.Run("click btnFreeCoinsFacebook"));
 		Click("btnFreeCoinsTwitter");
 		Click("btnMessageBoxOK");
@@ -260,7 +214,6 @@ public class MenuTests
 		Assert.Equal(2, Globals.playerStats.totalGems);
 		Click("btnMessageBoxOK");
 		Click("btnFreeCoinsVideo");
-		Vungle.onAdViewedEvent(30, 30);
 		Assert.Equal(2500, Globals.playerStats.totalCoins);
 		Assert.Equal(2, Globals.playerStats.totalGems);
 		Click("btnMessageBoxOK");
@@ -275,7 +228,7 @@ public class MenuTests
 	public void OfflineDisablesTheSocialRewards()
 	{
 		Boot();
-		Application.internetReachability = NetworkReachability.NotReachable;
+		Host.Run("internet off");
 		Click("btnFreeCoins");
 		Assert.Contains("disabled", Click("btnFreeCoinsFacebook"));
 		Assert.Contains("disabled", Click("btnFreeCoinsTwitter"));

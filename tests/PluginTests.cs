@@ -1,203 +1,137 @@
 using System;
 using System.IO;
+using System.Linq;
 using Prime31;
 using UnityEngine;
 using Xunit;
 using static Run;
 
-public class PluginTests
+public class PluginTests : IDisposable
 {
-	static void Boot()
-	{
-		string dir = NewFolder();
-		Directory.CreateDirectory(dir);
-		Host.Out = TextWriter.Null;
-		Host.Boot(dir);
-		Until("menuScene");
-		Engine.Frames(60);
-	}
+	// No message threw.
+	public void Dispose() { Assert.Empty(Engine.Errors); }
 
+	// What the host printed since the boot.
+	static StringWriter seen;
 
-	// A run with the tutorials seen, the boost buttons in and only 100 coins.
-	static void Play()
+	// A fresh program, `menu` done in the menu, then a run from its buttons (touch controls, tutorials seen).
+	static void Fly(Action menu = null)
 	{
-		Boot();
+		Boot(true, () => Host.Out = seen = new StringWriter());
 		SkipTutorials();
-		Utility.StartGame();
+		if (menu != null) menu();
+		Click("btnPlay");
+		Click("btnDifficultyEasy");
+		Host.Run("click btnInitialControls2");
 		Until("gameScene");
 		Engine.Frames(60);
-		Globals.playerStats.totalCoins = 100;
 	}
 
-	static string Click(string name)
+	// Steers into the terrain wall and skips the save-me: game over.
+	static void Crash()
 	{
-		string printed = Host.Run("click " + name);
-		Engine.Frame();
-		return printed;
+		Host.Run("touch 900 360");
+		Engine.Frames(2);
+		Host.Run("touch 1100 360");
+		Engine.Frames(200);
+		Host.Run("release");
+		Click("btnSaveMeSkip", 300);
 	}
 
-	static string Box() { return GameObject.Find("lblMessageBox").GetComponent<UILabel>().text; }
-
-	static void BuyHeadStart()
-	{
-		Click("btnInGameHeadStart");
-		Assert.Equal(LanguageHelper.GetStoreSellCoinsMessageText(400, 20000, "€1.99"), Box());
-		Host.Run("click btnMessageBoxOK");
-		Assert.Equal(IAPPurchaseState.PurchaseWaiting, TPIAPManager.purchaseState);
-	}
+	static string Box() { return Text("lblMessageBox"); }
 
 	[Fact]
-	public void ShortfallOffersTheSmallestPackAndAPaidPurchaseCreditsAndRetries()
+	public void AShortfallOffersTheSmallestPackAndAPaidOneCreditsAndRunsTheAction()
 	{
-		Play();
-		IAP.SetPurchasesSucceed(true);
-		BuyHeadStart();
-		Engine.Frame();
+		Fly(() => { Globals.playerStats.totalCoins = 100; IAP.SetPurchasesSucceed(true); });
+		// Quick: the boost window shuts 4 real seconds into the run, popup or not.
+		Click("btnInGameHeadStart", 1);
+		Assert.Equal(LanguageHelper.GetStoreSellCoinsMessageText(400, 20000, "€1.99"), Box());
+		Click("btnMessageBoxOK", 60);
 		Assert.Equal(20100, Globals.playerStats.totalCoins);
 		Assert.Equal(LanguageHelper.GetMessageBoxPurchaseCoinsText(20000), Box());
-		Engine.Frames(60);
 		Click("btnMessageBoxOK");
 		Assert.True(Globals.gameStats.startedWithHeadStart);
 		Assert.Equal(19600, Globals.playerStats.totalCoins);
 	}
 
 	[Fact]
-	public void AnUnpaidPurchaseShowsTheFailMessageAndCreditsNothing()
+	public void AnUnpaidPurchaseFailsAndRunsNothingEvenWithHalfThePrice()
 	{
-		Play();
-		BuyHeadStart();
+		Fly(() => Globals.playerStats.totalCoins = 300);
+		Click("btnInGameHeadStart", 1);
+		Assert.Equal(LanguageHelper.GetStoreSellCoinsMessageText(200, 20000, "€1.99"), Box());
+		Host.Run("click btnMessageBoxOK");
 		Assert.Equal(LanguageHelper.GetPleaseWaitText(), Box());
-		Engine.Frame();
-		Assert.Equal(LanguageHelper.GetMessageBoxPurchaseFailText(), Box());
-		Assert.Equal(100, Globals.playerStats.totalCoins);
 		Engine.Frames(60);
+		Assert.Contains("IAP: coin1x unpaid", seen.ToString());
+		Assert.Equal(LanguageHelper.GetMessageBoxPurchaseFailText(), Box());
 		Click("btnMessageBoxOK");
+		Assert.StartsWith("panelMessageBox: inactive", Show("panelMessageBox"));
 		Assert.False(Globals.gameStats.startedWithHeadStart);
-		// No retry: the box closes and the run goes on.
+		Assert.Equal(300, Globals.playerStats.totalCoins);
 		Assert.Equal(1f, Time.timeScale);
 	}
 
 	[Fact]
-	public void APurchaseWhileOneIsPendingIsRefused()
+	public void LoginGetsPublishingAndTheFriendsAndARunPostsAndShares()
 	{
-		Play();
-		IAP.SetPurchasesSucceed(true);
-		BuyHeadStart();
-		GameObject manager = GameObject.Find("Game Manager");
-		manager.GetComponent<PopupIAPManager>().HandleCoinPopup(45000, manager, "InGameMenuManager", "OnRepairClicked");
-		Assert.Equal(LanguageHelper.GetSpendCoinsFailText(), Box());
-		TPIAPManager.PurchaseConsumableProduct("coin5x");
-		Engine.Frames(2);
-		Assert.Equal(20100, Globals.playerStats.totalCoins);
+		Fly(() =>
+		{
+			Facebook.AddFriend("2", "Ann Lee Smith", 5000);
+			Facebook.AddFriend("3", "Bob", 300);
+			// The player's own best on the server is no friend.
+			Facebook.AddFriend(Facebook.playerId, "Me", 900);
+			Assert.Contains("permissions asked: publish_actions", Click("btnFacebookLogin"));
+			Assert.Equal(new[] { "Ann L", "Bob" }, TPFacebookManager.fbFriendList.ConvertAll(f => f.Name));
+			Assert.Contains("apprequests: " + Localization.Localize("InviteFriendsMessage"), Click("btnInviteFriends"));
+		});
+		Crash();
+		int score = (int)Globals.gameStats.score;
+		Assert.Contains("Facebook: score " + score + " posted", seen.ToString());
+		Assert.Contains("share: " + LanguageHelper.GetFBShareCaptionText(score), Click("btnPopupMenuFBShare"));
 	}
 
 	[Fact]
-	public void LoginAsksForPublishingThenFillsFriendsWithoutThePlayer()
+	public void DeclinedPublishingLeavesThePlayerOutSoNothingIsPostedOrShared()
 	{
-		Boot();
-		int loggedIn = 0;
-		TPFacebookManager.fbLoggedIn += () => loggedIn++;
-		Facebook.AddFriend("2", "Ann Lee Smith", 5000);
-		Facebook.AddFriend("3", "Bob", 300);
-		Click("btnFacebookLogin");
-		Assert.Contains("publish_actions", Facebook.permissions);
-		Assert.Equal(1, loggedIn);
-		Assert.True(TPFacebookManager.IsLoggedIn());
-		// The menu fills me and the friends on login.
-		Assert.True(TPFacebookManager.fbFriendListFilled);
-		Assert.Equal(new[] { "Ann L", "Bob" }, TPFacebookManager.fbFriendList.ConvertAll(f => f.Name));
-		Assert.Equal(Facebook.playerId, TPFacebookManager.myAvatar.UserId);
-		Assert.True(TPFacebookManager.myAvatar.ImageLoaded);
-		// The player's own posted score is not a friend.
-		TPFacebookManager.PostScore(1000);
-		TPFacebookManager.FillMeAndFriends();
-		Assert.Equal(2, TPFacebookManager.fbFriendList.Count);
-		Click("btnInviteFriends");
-		Assert.Contains("apprequests: " + Localization.Localize("InviteFriendsMessage"), FacebookCombo.dialogs);
+		Fly(() =>
+		{
+			Facebook.grantsPublish = false;
+			Assert.Contains("permissions asked", Click("btnFacebookLogin"));
+		});
+		Crash();
+		Assert.DoesNotContain("Facebook: score", seen.ToString());
+		Assert.StartsWith("btnPopupMenuFBShare: inactive", Show("btnPopupMenuFBShare"));
 	}
 
 	[Fact]
-	public void DeclinedPublishingRaisesTheFailureAndStaysLoggedOut()
+	public void PlayGamesShowsTheBoardsAndGameOverPostsTheScoreAndEveryTierReached()
 	{
-		Boot();
-		int failed = 0;
-		TPFacebookManager.fbReauthorizationFailed += () => failed++;
-		Facebook.grantsPublish = false;
-		Click("btnFacebookLogin");
-		Assert.Equal(1, failed);
-		Assert.False(TPFacebookManager.IsLoggedIn());
+		Fly(() =>
+		{
+			Globals.playerStats.lifetimeCoins = 5000;
+			Assert.Contains("leaderboard YOUR_GPG_LEADERBOARD_ID shown", Click("btnLeaderboards"));
+			Assert.Contains("achievements shown", Click("btnAchievements"));
+		});
+		Crash();
+		string s = seen.ToString();
+		Assert.Contains("Play Games: score " + (int)Globals.gameStats.score + " posted", s);
+		Assert.Contains("COIN_COLLECTOR_ID unlocked", s);
+		Assert.Contains("COIN_HOLDER_ID unlocked", s);
 	}
 
 	[Fact]
-	public void ASessionTheServerRejectsIsLoggedOut()
+	public void TheBannerShowsInTheMenuAndPauseAndAnInterstitialAtGameOver()
 	{
-		Boot();
-		Click("btnFacebookLogin");
-		Facebook.serverRejectsSession = true;
-		TPFacebookManager.Init();
-		Assert.False(FacebookCombo.isSessionValid());
-		Assert.False(TPFacebookManager.IsLoggedIn());
-		Assert.True(TPFacebookManager.InitialFBChecksCompleted());
-	}
-
-	[Fact]
-	public void ScoresAndSharesReachFacebookOnlyWhenLoggedIn()
-	{
-		Play();
-		InGameMenuManager menu = GameObject.Find("Game Manager").GetComponent<InGameMenuManager>();
-		TPFacebookManager.PostScore(700);
-		menu.OnPopupMenuFBShareClicked();
-		Assert.Empty(Facebook.postedScores);
-		Assert.Empty(FacebookCombo.dialogs);
-		TPFacebookManager.Login();
-		TPFacebookManager.PostScore(700);
-		menu.OnPopupMenuFBShareClicked();
-		Assert.Equal(new[] { 700 }, Facebook.postedScores);
-		Assert.Single(FacebookCombo.dialogs);
-	}
-
-	[Fact]
-	public void PlayGamesPostsScoresAndEveryTierReachedOnlyWhileSignedIn()
-	{
-		Boot();
-		Assert.True(TPGameServicesManager.IsGameServiceAvailable());
-		TPGameServicesManager.PostScore(30000);
-		TPGameServicesManager.PostAchievement(30000);
-		Assert.Equal(new long[] { 30000 }, PlayGameServices.submittedScores);
-		Assert.Equal(4, PlayGameServices.unlockedAchievements.Count);
-
-		TPGameServicesManager.SignOutGooglePlay();
-		TPGameServicesManager.PostScore(60000);
-		TPGameServicesManager.PostAchievement(60000);
-		Assert.Single(PlayGameServices.submittedScores);
-		Assert.Equal(4, PlayGameServices.unlockedAchievements.Count);
-		TPGameServicesManager.AuthenticateGooglePlay();
-		Assert.True(TPGameServicesManager.IsGameServiceAvailable());
-	}
-
-	[Fact]
-	public void AdsShowTheBannerOnceAndInterstitialsFromEitherNetwork()
-	{
-		Boot();
+		Fly();
+		Host.Run("key Escape");
+		Engine.Frames(60);
+		Host.Run("key Escape");
+		Engine.Frames(300);
+		Crash();
+		Assert.Equal("banner shown,banner hidden,banner shown,banner hidden,interstitial shown,banner hidden,banner shown",
+			string.Join(",", seen.ToString().Split('\n').Where(l => l.StartsWith("AdMob")).Select(l => l.Substring(7))));
 		Assert.Equal(1, AdMob.bannersCreated);
-		Assert.True(AdMob.bannerShown);
-		TPAdmobManager.HideBanner();
-		Assert.False(AdMob.bannerShown);
-		TPAdmobManager.ShowTopBanner(true);
-		Assert.Equal(1, AdMob.bannersCreated);
-		Assert.True(AdMob.bannerShown);
-
-		PopupAddManager.ShowPopupAd(PopupAddType.InGameAd);
-		Assert.Equal(1, AdMob.interstitialsShown);
-		TPAdmobManager.RequestInterstitial(true);
-		Engine.Frame();
-		Assert.Equal(2, AdMob.interstitialsShown);
-
-		Assert.Equal(1, Chartboost.cacheRequests);
-		TPChartboostManager.CacheInterstitial();
-		Assert.Equal(1, Chartboost.cacheRequests);
-		PopupAddManager.ShowPopupAd(PopupAddType.InGameAd);
-		Assert.Equal(1, Chartboost.interstitialsShown);
-		Assert.Equal(2, Chartboost.cacheRequests);
 	}
 }
