@@ -18,12 +18,8 @@ public class PluginTests : IDisposable
 	static void Fly(Action menu = null)
 	{
 		Boot(true, () => Host.Out = seen = new StringWriter());
-		SkipTutorials();
 		if (menu != null) menu();
-		Click("btnPlay");
-		Click("btnDifficultyEasy");
-		Host.Run("click btnInitialControls2");
-		Until("gameScene");
+		Play();
 		Engine.Frames(60);
 	}
 
