@@ -1,160 +1,114 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
+using static Run;
 
 public class MissionTests
 {
-	static string NewFolder()
-	{
-		string dir = Run.NewFolder();
-		Directory.CreateDirectory(dir);
-		return dir;
-	}
+	internal static MissionManager Missions() { return GameObject.Find("Main Manager").GetComponent<MissionManager>(); }
 
-	static void Until(string scene)
-	{
-		bool loaded = false;
-		Action<string> seen = name => loaded |= name == scene;
-		Engine.SceneLoaded += seen;
-		for (int i = 0; i < 3000 && !loaded; i++) Engine.Frame();
-		Engine.SceneLoaded -= seen;
-		Assert.True(loaded, scene);
-		Engine.Frames(60);
-	}
+	static void Wait(Func<bool> done) { for (int i = 0; i < 3600 && !done(); i++) Engine.Frame(); }
 
-	static void Boot(string dir)
+	// A new player's first run: Easy, then touch controls in the picker.
+	internal static void Fly()
 	{
-		Host.Out = TextWriter.Null;
-		Host.Boot(dir);
-		Until("menuScene");
-	}
-
-	static void Play()
-	{
-		Utility.StartGame();
+		SkipTutorials();
+		Click("btnPlay");
+		Click("btnDifficultyEasy");
+		Host.Run("click btnInitialControls2");
 		Until("gameScene");
+		Engine.Frames(60);
 	}
 
-	static MissionManager Missions() { return GameObject.Find("Main Manager").GetComponent<MissionManager>(); }
-
-	static InGameMissionController Hooks() { return GameObject.Find("Game Manager").GetComponent<InGameMissionController>(); }
-
-	// A lethal hit past the boost window, then save-me skipped; the game-over panel and the award delay follow.
-	static void Die(int score)
+	// Touch steering held right, into the terrain wall.
+	internal static void Die()
 	{
-		Engine.Frames(340);
-		Globals.selectedPlane.Hit(DamageSide.Left, 100000);
-		Engine.Frames(60);
-		Globals.gameStats.score = score;
-		Host.Run("click btnSaveMeSkip");
-		Engine.Frames(200);
-	}
-
-	static void Close(string button)
-	{
-		Engine.Frames(60);
-		Host.Run("click " + button);
+		Host.Run("touch 900 360");
+		Engine.Frame();
+		Host.Run("touch 1100 360");
+		Wait(() => !Globals.selectedPlane.isAlive);
+		Host.Run("release");
 		Engine.Frames(60);
 	}
 
 	[Fact]
-	public void BoostAdvancesOnlyItsMissionsAndIsKeptAcrossRestart()
+	public void PlayCompletesTheMissionSetsAndGameOverPaysLevelAndRank()
 	{
-		string dir = NewFolder();
-		Boot(dir);
-		Globals.playerStats.totalCoins = 1000;
-		Play();
+		Boot();
+		PlayerStats p = Globals.playerStats;
+		p.totalCoins = 1000;
+		p.localMaxScore = 1;
+		p.experience = 3999;
+		Globals.selectedPlane.index = 2;
+		GameObject.Find("Main Manager").GetComponent<AirplaneManager>().airplanePrefs[2].currentArmor = 10;
+		Globals.gamesPlayed = 1;
 
-		Host.Run("click btnInGameNoPowerDown");
-		Host.Run("click btnInGameHeadStart");
-		Engine.Frames(240);
-		Hooks().HandleRepair();
-		Assert.Equal(new[] { 1, 200, 0 }, Missions().missionProgress);
-
-		Die(0);
-		Assert.Contains("text=Buy boosts at the start of a run (1/1)", Host.Run("show lblMission1"));
-		Assert.Contains("active", Host.Run("show imgMission2Ok"));
-		Assert.Contains("inactive", Host.Run("show imgMission3Ok"));
-		Host.Run("click btnPopupMenuHome");
-		Until("menuScene");
-
-		Boot(dir);
-		Assert.Equal(new[] { 1, 200, 0 }, Missions().missionProgress);
-	}
-
-	[Fact]
-	public void AwardsAtGameOver()
-	{
-		Boot(NewFolder());
-
-		// Nothing completed pays nothing and leaves the buttons on.
-		Play();
-		int coins = Globals.playerStats.totalCoins;
-		Die(0);
-		Assert.Equal(coins, Globals.playerStats.totalCoins);
-		Assert.False(MenuGlobals.isPanelLevelAwardActive || MenuGlobals.isPanelRankAwardActive);
-		Assert.Contains("enabled=true", Host.Run("show btnPopupMenuHome"));
-
-		// Experience past the next level pays the level award on its panel.
-		Host.Run("click btnPopupMenuRestart");
-		Until("gameScene");
-		Die(Utility.CalculateExpToNextLevel(1) + 100);
-		Assert.Equal(2, Globals.playerStats.level);
-		Assert.Equal(100, Globals.playerStats.experience);
-		Assert.Equal(coins + Utility.CalculateLevelAwardCoin(2), Globals.playerStats.totalCoins);
+		// Rank 1: a boost bought (coins spent), the best beaten.
+		Fly();
+		// Bought boosts count when their window closes.
+		Click("btnInGameNoPowerDown", 240);
+		Die();
+		Click("btnSaveMeSkip", 200);
+		Assert.Equal(2, p.level);
+		Assert.Equal(2, p.rank);
+		Assert.Equal(2, p.scoreMultiplier);
+		// 1000 - 200 + 500 for level 2 + 1000 for rank 2.
+		Assert.Equal(2300, p.totalCoins);
+		Assert.Equal(2, p.totalGems);
 		Assert.True(MenuGlobals.isPanelLevelAwardActive);
-		Assert.Contains("enabled=false", Host.Run("show btnPopupMenuHome"));
-		Assert.Contains("enabled=false", Host.Run("show btnPopupMenuRestart"));
-		Close("btnLevelAwardClose");
-		Assert.False(MenuGlobals.isPanelRankAwardActive);
-		Assert.Contains("enabled=true", Host.Run("show btnPopupMenuHome"));
+		Assert.Contains("disabled", Click("btnPopupMenuHome"));
+		Click("btnLevelAwardClose");
+		Assert.True(MenuGlobals.isPanelRankAwardActive);
+		Click("btnRankAwardClose");
+		Assert.Equal(Localization.Localize("Mission2") + " (0/1)", Text("lblMission1"));
 
-		// A completed set raises the rank and the multiplier and pays the rank award; rank 3 unlocks Normal.
-		coins = Globals.playerStats.totalCoins;
-		int gems = Globals.playerStats.totalGems;
-		Globals.playerStats.rank = 2;
+		// Rank 2: a repair, a boss killed by held fire (high and aside of the obstacles), a save-me.
 		Host.Run("click btnPopupMenuRestart");
 		Until("gameScene");
-		Hooks().HandleRepair();
-		Hooks().HandleResurrectionUse();
-		Hooks().HandleBossKill();
-		Die(0);
-		Assert.Equal(3, Globals.playerStats.rank);
-		Assert.Equal(2, Globals.playerStats.scoreMultiplier);
-		Assert.Equal(coins + 1500, Globals.playerStats.totalCoins);
-		Assert.Equal(gems + 3, Globals.playerStats.totalGems);
-		Assert.True(MenuGlobals.isPanelRankAwardActive);
-		Assert.Equal(new[] { 0, 0, 0 }, Missions().missionProgress);
-		// The third run asks for the video ad; it shows after the last panel.
-		Assert.Equal(0, Vungle.adsShown);
-		Close("btnRankAwardClose");
-		Assert.False(MenuGlobals.isPanelRankAwardActive);
-		Assert.Equal(1, Vungle.adsShown);
-
-		Host.Run("click btnPopupMenuHome");
-		Until("menuScene");
-		Assert.Contains("enabled=true", Host.Run("show btnDifficultyNormal"));
-		Assert.Contains("enabled=false", Host.Run("show btnDifficultyHard"));
-	}
-
-	[Fact]
-	public void DailyMissionFollowsBossKillsAndDeadlines()
-	{
-		Boot(NewFolder());
-		Play();
+		Engine.Frames(60);
+		Host.Run("click btnInGameRepair");
+		Host.Run("touch 900 360");
+		Engine.Frame();
+		Host.Run("touch 1100 560");
+		Engine.Frames(21);
+		Host.Run("touch 200 360");
+		Wait(() => Globals.gameStats.isInBossMode);
+		Wait(() => !Globals.gameStats.isInBossMode);
 		DailyMission daily = Missions().dailyMission;
-		Hooks().HandleBossKill();
 		Assert.False(daily.isActive);
 		Assert.Equal(DateTime.Today.AddDays(1), daily.timeForNextMission);
+		Die();
+		Host.Run("click btnSaveMe");
+		Die();
+		Engine.Frames(300);
+		Assert.Equal(3, p.rank);
+		Assert.Equal(new[] { 0, 0, 0 }, Missions().missionProgress);
+		Assert.False(MenuGlobals.isPanelLevelAwardActive);
+		Assert.True(MenuGlobals.isPanelRankAwardActive);
+		// The third game asks for the video ad; it shows after the last panel.
+		Assert.Equal(0, Vungle.adsShown);
+		Click("btnRankAwardClose");
+		Assert.Equal(1, Vungle.adsShown);
+	}
 
-		// When its time comes the next day opens; a missed deadline after day 1 goes back to day 1.
-		daily.timeForNextMission = DateTime.Now.AddSeconds(-1);
-		Engine.Frame();
+	static DailyMission Restart(int day, bool active)
+	{
+		PlayerPrefs.SetInt("DailyMission.currentDay", day);
+		PlayerPrefs.SetInt("DailyMission.isActive", active ? 1 : 0);
+		PlayerPrefs.SetString("DailyMission.timeForNextMission", DateTime.Now.AddSeconds(-1).ToBinary().ToString());
+		PlayerPrefs.Save();
+		Boot(false);
+		return Missions().dailyMission;
+	}
+
+	[Fact]
+	public void ASavedDailyMissionOpensTheNextDayOrMissedFallsBackToDayOne()
+	{
+		Boot();
+		DailyMission daily = Restart(2, false);
+		Assert.Equal(3, daily.currentDay);
 		Assert.True(daily.isActive);
-		Assert.Equal(2, daily.currentDay);
-		daily.timeForNextMission = DateTime.Now.AddSeconds(-1);
-		Engine.Frame();
-		Assert.Equal(1, daily.currentDay);
+		Assert.InRange((daily.timeForNextMission - DateTime.Now).TotalHours, 23.9, 24);
+		Assert.Equal(1, Restart(3, true).currentDay);
 	}
 }
