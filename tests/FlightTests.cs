@@ -1,6 +1,4 @@
 using System;
-using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static Run;
@@ -9,23 +7,10 @@ public class FlightTests
 {
 	static HandicapPoolManager Pool() { return GameObject.Find("Main Manager").GetComponent<HandicapPoolManager>(); }
 	static Transform Plane() { return GameObject.FindGameObjectWithTag("Plane" + Globals.selectedPlane.index).transform; }
-	static InGameInputManager Input() { return GameObject.Find("Input Manager").GetComponent<InGameInputManager>(); }
 	static LandscapeManager Land() { return GameObject.Find("Landscape Manager").GetComponent<LandscapeManager>(); }
 
-
-	// A fresh program in a run, with the tutorials already seen so no message box pauses it.
-	static void StartRun()
-	{
-		string dir = NewFolder();
-		Directory.CreateDirectory(dir);
-		Host.Out = TextWriter.Null;
-		Host.Boot(dir);
-		Until("menuScene");
-		SkipTutorials();
-		Utility.StartGame();
-		Until("gameScene");
-		Engine.Frames(5);
-	}
+	// Run.Play, but Until listens before the load (Run.Click's frames pass it).
+	static void Play() { SkipTutorials(); Click("btnPlay"); Click("btnDifficultyEasy"); Host.Run("click btnInitialControls2"); Until("gameScene"); Engine.Frames(5); }
 
 	// Takes a free pooled obstacle and puts it at an offset from the plane.
 	static GameObject PutAhead(string tag, Vector3 offset)
@@ -38,15 +23,18 @@ public class FlightTests
 
 	static int ActiveCount(System.Collections.Generic.List<GameObject> list) { return list.FindAll(g => g.activeSelf).Count; }
 
+	// The stick held right, into the terrain wall.
+	static void SteerRight() { Host.Run("touch 900 360"); Engine.Frames(2); Host.Run("touch 1100 360"); }
+
+	static void FlyToBoss() { for (int i = 0; i < 6000 && !Globals.gameStats.isInBossMode; i++) Engine.Frame(); Assert.True(Globals.gameStats.isInBossMode); }
+
 	[Fact]
-	public void TouchJoystickFireAndTiltSteerThePlane()
+	public void TouchJoystickFireTiltAndGamepadSteerThePlane()
 	{
-		StartRun();
-		InGameInputManager input = Input();
+		Boot(); Play();
+		InGameInputManager input = GameObject.Find("Input Manager").GetComponent<InGameInputManager>();
 		float z = Plane().position.z;
-		Host.Run("touch 900 360");
-		Engine.Frames(2);
-		Host.Run("touch 1100 360");
+		SteerRight();
 		Engine.Frames(60);
 		Assert.True(input.screenJoystickTouched);
 		Assert.False(input.screenFireTouched);
@@ -81,12 +69,20 @@ public class FlightTests
 		Assert.Equal(0.5f, input.horizontalTilt, 3);
 		Assert.Equal(-0.5f, input.verticalTilt, 3);
 		Assert.True(input.screenFireTouched);
+
+		// A gamepad overrides the mouse.
+		c.verticalInvert = false;
+		y = Plane().position.y;
+		Host.Run("gamepad 0 1");
+		Engine.Frames(30);
+		Assert.Equal(0f, input.horizontalTilt);
+		Assert.True(Plane().position.y > y + 3f);
 	}
 
 	[Fact]
 	public void TerrainStreamsAheadAndObstaclesFillItsSlotsWithinTheBudget()
 	{
-		StartRun();
+		Boot(); Play();
 		LandscapeManager land = Land();
 		GameObject first = land.lastTerrain;
 		Assert.True(first.transform.position.x > Plane().position.x);
@@ -119,7 +115,7 @@ public class FlightTests
 	[Fact]
 	public void CameraMagnetsPullTheCameraCapped()
 	{
-		StartRun();
+		Boot(); Play();
 		Globals.gameState = GameState.Paused;
 		Transform magnet = Land().lastTerrain.transform.FindChild("CamMagnets").GetChild(0);
 		Plane().position = magnet.position + new Vector3(-5f, -2f, 3f);
@@ -133,7 +129,7 @@ public class FlightTests
 	[Fact]
 	public void ObstaclesDamageAlternateSidesAndTerrainKills()
 	{
-		StartRun();
+		Boot(); Play();
 		PutAhead("Rock", new Vector3(20f, 0f, 0f));
 		Engine.Frames(30);
 		// 50 damage × 0.8 on easy, left first, taken by the armor.
@@ -143,34 +139,30 @@ public class FlightTests
 		Engine.Frames(30);
 		Assert.Equal(40f, Globals.selectedPlane.damageRight, 3);
 
-		Plane().GetComponent<PlaneMover>().strafeDist = 60f;
-		Engine.Frames(5);
+		SteerRight();
+		Engine.Frames(150);
 		Assert.Equal(HandicapType.Terrain, Globals.lastCollidedHandicap);
 		Assert.False(Globals.selectedPlane.isAlive);
 		Assert.Equal(GameState.Over, Globals.gameState);
 	}
 
 	[Fact]
-	public void HitsAreIgnoredUnderAutoPilotAndTheSaveMeGrace()
+	public void HelicopterSoundsOnceAndTurretLeadsAndRecyclesItsShells()
 	{
-		StartRun();
-		Globals.selectedPlane.shieldMode = ShieldMode.AutoPilot;
-		PutAhead("Rock", new Vector3(30f, 0f, 0f));
-		// Both end by themselves after a few seconds.
-		Engine.Frames(60 * 5 + 10);
-		Assert.Equal(ShieldMode.NoShield, Globals.selectedPlane.shieldMode);
-		Globals.gameStats.isNewlyReseted = true;
-		PutAhead("Rock", new Vector3(20f, 0f, 0f));
+		Boot(); Play();
+		AudioSource[] sounds = GameObject.Find("Audio Manager").GetComponents<AudioSource>();
+		Func<int> playing = () => Array.FindAll(sounds, s => s.isPlaying).Length;
+		int n = playing();
+		// At 0.9 s from the plane.
+		PutAhead("Helicopter", new Vector3(120f, 0f, 20f));
 		Engine.Frames(30);
-		Assert.Equal(0f, Globals.selectedPlane.damageLeft + Globals.selectedPlane.damageRight);
-		Engine.Frames(60 * 3);
-		Assert.False(Globals.gameStats.isNewlyReseted);
-	}
+		Assert.Equal(n, playing());
+		Engine.Frames(60);
+		Assert.Equal(n + 1, playing());
+		Array.ForEach(sounds, s => s.Stop());
+		Engine.Frames(30);
+		Assert.Equal(0, playing());
 
-	[Fact]
-	public void TurretLeadsAndRecyclesItsShellsAndHelicopterSoundsOnce()
-	{
-		StartRun();
 		GameObject turret = PutAhead("Turret", new Vector3(600f, 0f, 40f));
 		Engine.Frames(15);
 		GameObject shell = Pool().turretAmmoPool.Find(a => a.activeSelf);
@@ -179,25 +171,22 @@ public class FlightTests
 		Assert.True(shell.transform.forward.x > (Plane().position - reference).normalized.x);
 		Engine.Frames(60 * 5);
 		Assert.Equal(15, ActiveCount(Pool().turretAmmoPool));
-
-		AudioSource sound = (AudioSource)typeof(AudioManager).GetField("helicopter", BindingFlags.NonPublic | BindingFlags.Instance)
-			.GetValue(GameObject.Find("Audio Manager").GetComponent<AudioManager>());
-		PutAhead("Helicopter", new Vector3(120f, 0f, 20f));
-		Engine.Frames(30);
-		Assert.False(sound.isPlaying);
-		Engine.Frames(60);
-		Assert.True(sound.isPlaying);
-		sound.Stop();
-		Engine.Frames(30);
-		Assert.False(sound.isPlaying);
 	}
 
 	[Fact]
 	public void HeldFireKillsTheBossAndPaysGemsAfterTheFlyIn()
 	{
-		StartRun();
+		// The sturdiest plane, over the rocks, outlasts the turrets' shells.
+		Boot();
+		Globals.selectedPlane.index = 2;
+		Play();
+		Host.Run("touch 1100 360");
+		Engine.Frames(2);
+		Host.Run("touch 1100 520");
+		Engine.Frames(60);
+		Host.Run("release");
+		FlyToBoss();
 		int gems = Globals.playerStats.totalGems;
-		Globals.gameStats.isInBossMode = true;
 		Engine.Frames(2);
 		Assert.True(GameObject.Find("panelBoss").activeSelf);
 		GameObject boss = Pool().bossPool[0];
@@ -224,11 +213,10 @@ public class FlightTests
 	[Fact]
 	public void DeathInBossModePaysNothing()
 	{
-		StartRun();
+		Boot(); Play();
 		int gems = Globals.playerStats.totalGems;
-		Globals.gameStats.isInBossMode = true;
-		Engine.Frames(60);
-		Globals.selectedPlane.isAlive = false;
+		FlyToBoss();
+		SteerRight();
 		Engine.Frames(60 * 4);
 		Assert.Equal(GameState.Over, Globals.gameState);
 		Assert.False(Globals.gameStats.isInBossMode);

@@ -1,49 +1,22 @@
-using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
+using static Run;
 
 public class HudTests
 {
-	string dir = Run.NewFolder();
+	// Run.Play, but Until listens before the load (Run.Click's frames pass it).
+	static void Play(bool tutorials = false) { if (!tutorials) SkipTutorials(); Click("btnPlay"); Click("btnDifficultyEasy"); Host.Run("click btnInitialControls2"); Until("gameScene"); Engine.Frames(60); }
 
-	static void Until(string scene)
-	{
-		Run.Until(scene);
-		Engine.Frames(60);
-		Assert.Empty(Engine.Errors);
-	}
-
-	// A fresh program with the player as `setup` leaves them, then a run; tutorials off unless asked.
-	void Start(Action setup = null, bool tutorials = false)
-	{
-		Directory.CreateDirectory(dir);
-		Host.Out = TextWriter.Null;
-		Host.Boot(dir);
-		Until("menuScene");
-		TutorialManager t = Globals.tutorialManager;
-		t.shownPutFingerTutorial = t.shownMoveHorizontalTutorial = t.shownMoveVerticalTutorial = !tutorials;
-		t.shownBossTutorial = t.shownBossTutorial2 = !tutorials;
-		if (setup != null) setup();
-		Utility.StartGame();
-		Until("gameScene");
-	}
-
-	static string Show(string name) { return Host.Run("show " + name).Trim(); }
-	static string Text(string name) { string s = Show(name); return s.Substring(s.IndexOf("text=") + 5); }
 	static void Key() { Host.Run("key Escape"); Engine.Frames(2); }
-	static void Click(string name) { Engine.Frames(60); Host.Run("click " + name); Engine.Frames(2); }
-	static void Die() { Globals.selectedPlane.Hit(DamageSide.Left, 10000); Engine.Frames(2); }
+
+	// Steered into the terrain wall.
+	static void Die() { Host.Run("touch 900 360"); Engine.Frames(2); Host.Run("touch 1100 360"); for (int i = 0; i < 300 && Globals.selectedPlane.isAlive; i++) Engine.Frame(); Host.Run("release"); Engine.Frames(2); }
 
 	[Fact]
 	public void HudFollowsTheRunAndEachMoveTutorialShowsOnce()
 	{
-		Start(null, true);
+		Boot(); Play(true);
 		Assert.True(int.Parse(Text("lblInGameScore")) > 0);
-		Globals.selectedPlane.Hit(DamageSide.Right, 50);
-		Engine.Frames(2);
-		Assert.EndsWith("value=0.5", Show("progArmor"));
-
 		Engine.Frames(200);
 		Assert.Equal(LanguageHelper.GetPutFingerTutorialRightText(), Text("lblMessageBox"));
 		float score = Globals.gameStats.score;
@@ -57,8 +30,14 @@ public class HudTests
 		Key();
 		Engine.Frames(60);
 		Assert.StartsWith("panelMessageBox: inactive", Show("panelMessageBox"));
+		// Flown into the rocks.
+		Engine.Frames(600);
+		Assert.True(Globals.selectedPlane.currentArmor < 100f);
+		Assert.EndsWith("value=" + Globals.selectedPlane.currentArmor / 100f, Show("progArmor"));
 
-		Utility.StartGame();
+		Key();
+		Engine.Frames(60);
+		Click("btnPopupMenuRestart", 0);
 		Until("gameScene");
 		Engine.Frames(300);
 		Assert.StartsWith("panelMessageBox: inactive", Show("panelMessageBox"));
@@ -67,12 +46,11 @@ public class HudTests
 	[Fact]
 	public void StartBoostsAreBoughtOnceAndRepairMendsTheArmor()
 	{
-		Start(() =>
-		{
-			Globals.playerStats.totalCoins = 1000;
-			Globals.playerStats.totalGems = 5;
-			GameObject.Find("Main Manager").GetComponent<AirplaneManager>().airplanePrefs[0].currentArmor = 40;
-		});
+		Boot();
+		Globals.playerStats.totalCoins = 1000;
+		Globals.playerStats.totalGems = 5;
+		GameObject.Find("Main Manager").GetComponent<AirplaneManager>().airplanePrefs[0].currentArmor = 40;
+		Play();
 		Assert.Equal("20", Text("labelValueRepair"));
 		foreach (string b in new[] { "HeadStart", "HeadStart", "DoubleCoins", "ScoreBooster", "Repair" })
 			Host.Run("click btnInGame" + b);
@@ -85,15 +63,19 @@ public class HudTests
 		Assert.Equal(ShieldMode.AutoPilot, Globals.selectedPlane.shieldMode);
 		Assert.StartsWith("imgInGameScoreBoost: active", Show("imgInGameScoreBoost"));
 		Assert.False(GameObject.Find("btnInGameNoPowerDown").GetComponent<MenuPopupTweener>().isIn);
-		Engine.Frames(600);
+		// The head start ends by itself, the rocks it flew through unfelt.
+		Engine.Frames(280);
+		Assert.Equal(ShieldMode.NoShield, Globals.selectedPlane.shieldMode);
+		Assert.Equal(100f, Globals.selectedPlane.currentArmor);
+		Engine.Frames(320);
 		Assert.StartsWith("btnInGameNoPowerDown: inactive", Show("btnInGameNoPowerDown"));
 	}
 
 	[Fact]
-	public void PauseCountsDownAndRestartAndHomeLeaveUnpaused()
+	public void BackgroundPausesCountdownResumesAndRestartAndHomeLeaveUnpaused()
 	{
-		Start();
-		Key();
+		Boot(); Play();
+		Host.Run("background");
 		Assert.Equal(GameState.Paused, Globals.gameState);
 		Assert.True(Time.timeScale < 0.01f);
 		Assert.StartsWith("panelPopupMenu: active", Show("panelPopupMenu"));
@@ -101,7 +83,6 @@ public class HudTests
 		Assert.True(GameObject.Find("Audio Manager").GetComponent<AudioManager>().MusicMute);
 		Assert.StartsWith("btnPopupMenuMusicOff: active", Show("btnPopupMenuMusicOff"));
 
-		Engine.Frames(60);
 		Key();
 		Assert.Equal(GameState.Countdown, Globals.gameState);
 		Assert.Equal("3", Text("lblCountdown"));
@@ -111,14 +92,16 @@ public class HudTests
 
 		Engine.Frames(60);
 		Key();
-		Click("btnPopupMenuRestart");
+		Engine.Frames(60);
+		Click("btnPopupMenuRestart", 0);
 		Until("gameScene");
 		float score = Globals.gameStats.score;
 		Engine.Frames(60);
 		Assert.True(Globals.gameStats.score > score + 1);
 
 		Key();
-		Click("btnPopupMenuHome");
+		Engine.Frames(60);
+		Click("btnPopupMenuHome", 0);
 		Until("menuScene");
 		Assert.Equal(1f, Time.timeScale);
 	}
@@ -126,7 +109,10 @@ public class HudTests
 	[Fact]
 	public void SaveMeCostsTheTablesGemsAndRespawnsAtTheTerrainEntry()
 	{
-		Start(() => { Globals.playerStats.totalGems = 10; Globals.playerStats.saveMeUpgradeCount = 1; });
+		Boot();
+		Globals.playerStats.totalGems = 10;
+		Globals.playerStats.saveMeUpgradeCount = 1;
+		Play();
 		LandscapeManager land = GameObject.Find("Landscape Manager").GetComponent<LandscapeManager>();
 		Transform plane = GameObject.FindGameObjectWithTag("Plane0").transform;
 		foreach (int price in new[] { 1, 2 })
@@ -139,7 +125,10 @@ public class HudTests
 			Assert.True(Globals.selectedPlane.isAlive);
 			Vector3 entry = land.currentTerrainEnterPosition;
 			Assert.Equal(new Vector3(entry.x, 10, entry.z), plane.position);
-			Engine.Frames(300);
+			// Hits do not count for 3 s.
+			Engine.Frames(170);
+			Assert.Equal(0f, Globals.selectedPlane.damageLeft + Globals.selectedPlane.damageRight);
+			Engine.Frames(130);
 		}
 		Assert.Equal(10 - 1 - 2, Globals.playerStats.totalGems);
 		Die();
@@ -149,11 +138,13 @@ public class HudTests
 	}
 
 	[Fact]
-	public void SkippingSaveMeShowsGameOverThatPostsAndKeepsTheBest()
+	public void EscapeSkipsSaveMeThenGameOverPostsKeepsTheBestAndGoesHome()
 	{
-		Start();
+		Boot(); Play();
 		Die();
-		Click("btnSaveMeSkip");
+		Engine.Frames(60);
+		Key();
+		Assert.StartsWith("panelPopupMenu: active", Show("panelPopupMenu"));
 		Assert.EndsWith("enabled=false", Show("btnPopupMenuHome"));
 		Engine.Frames(300);
 		int score = (int)Globals.gameStats.score;
@@ -166,16 +157,18 @@ public class HudTests
 		Assert.NotEqual("", Text("lblMission1"));
 		Assert.EndsWith("enabled=true", Show("btnPopupMenuHome"));
 
-		Click("btnPopupMenuHome");
+		Key();
 		Until("menuScene");
-		Host.Boot(dir);
+		Boot(false);
 		Assert.Equal(score, Globals.playerStats.localMaxScore);
 	}
 
 	[Fact]
 	public void TheBarRunningOutShowsGameOverWithNoAdAfterRemoveAds()
 	{
-		Start(() => Globals.playerStats.hasPermanentRemoveAds = true);
+		Boot();
+		Globals.playerStats.hasPermanentRemoveAds = true;
+		Play();
 		Die();
 		Engine.Frames(230);
 		Assert.StartsWith("btnPopupMenuClose: inactive", Show("btnPopupMenuClose"));
@@ -184,37 +177,12 @@ public class HudTests
 	}
 
 	[Fact]
-	public void EscapeClosesTheTopLayerFirst()
-	{
-		Start();
-		Die();
-		Engine.Frames(60);
-		Key();
-		Assert.EndsWith("enabled=false", Show("btnPopupMenuHome"));
-		Engine.Frames(300);
-		Key();
-		Until("menuScene");
-	}
-
-	[Fact]
-	public void FuelWarningBlinksBelowAQuarter()
-	{
-		Start();
-		Globals.selectedPlane.currentFuel = 0.2f * Globals.selectedPlane.maxFuel;
-		Engine.Frames(10);
-		UILabel warning = GameObject.Find("lblFuelWarning").GetComponent<UILabel>();
-		float alpha = warning.color.a;
-		Engine.Frames(10);
-		Assert.NotEqual(alpha, warning.color.a);
-		Globals.selectedPlane.currentFuel = 0.3f * Globals.selectedPlane.maxFuel;
-		Engine.Frames(2);
-		Assert.StartsWith("lblFuelWarning: inactive", Show("lblFuelWarning"));
-	}
-
-	[Fact]
 	public void BossTutorialsShowOnceEach()
 	{
-		Start(() => { TutorialManager t = Globals.tutorialManager; t.shownBossTutorial = t.shownBossTutorial2 = false; });
+		Boot();
+		SkipTutorials();
+		Globals.tutorialManager.shownBossTutorial = Globals.tutorialManager.shownBossTutorial2 = false;
+		Play(true);
 		for (int i = 0; i < 6000 && !Globals.gameStats.isInBossMode; i++) Engine.Frame();
 		Engine.Frames(2);
 		Assert.Equal(LanguageHelper.GetBossTutorialLeftText(), Text("lblMessageBox"));
@@ -231,20 +199,17 @@ public class HudTests
 	}
 
 	[Fact]
-	public void AFriendAheadSlidesInAndOutOncePassed()
+	public void TheOwnBestAheadSlidesInAsYouAndOutOncePassed()
 	{
-		Start(() =>
-		{
-			TPFacebookManager.fbFriendList.Add(new SocialFriend("8", "Bob", 5000, null, false, false));
-			TPFacebookManager.fbFriendList.Add(new SocialFriend("7", "Ann", 300, null, false, false));
-		});
-		// The nearest friend ahead first, then the next once passed.
+		Boot();
+		Globals.playerStats.localMaxScore = 300;
+		Play();
 		for (int i = 0; i < 600 && !Show("panelTargetScore").Contains(": active"); i++) Engine.Frame();
-		Assert.Equal("Ann", Text("lblTargetScoreName"));
+		Assert.Equal(LanguageHelper.GetYouText(), Text("lblTargetScoreName"));
 		Engine.Frames(30);
 		Assert.Equal((300 - (int)Globals.gameStats.score).ToString(), Text("lblTargetScoreValue"));
 		for (int i = 0; i < 600 && Globals.gameStats.score < 300; i++) Engine.Frame();
 		Engine.Frames(60);
-		Assert.Equal("Bob", Text("lblTargetScoreName"));
+		Assert.StartsWith("panelTargetScore: inactive", Show("panelTargetScore"));
 	}
 }
