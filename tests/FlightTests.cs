@@ -9,9 +9,6 @@ public class FlightTests
 	static Transform Plane() { return GameObject.FindGameObjectWithTag("Plane" + Globals.selectedPlane.index).transform; }
 	static LandscapeManager Land() { return GameObject.Find("Landscape Manager").GetComponent<LandscapeManager>(); }
 
-	// Run.Play, but Until listens before the load (Run.Click's frames pass it).
-	static void Play() { SkipTutorials(); Click("btnPlay"); Click("btnDifficultyEasy"); Host.Run("click btnInitialControls2"); Until("gameScene"); Engine.Frames(5); }
-
 	// Takes a free pooled obstacle and puts it at an offset from the plane.
 	static GameObject PutAhead(string tag, Vector3 offset)
 	{

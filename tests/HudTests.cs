@@ -4,8 +4,6 @@ using static Run;
 
 public class HudTests
 {
-	// Run.Play, but Until listens before the load (Run.Click's frames pass it).
-	static void Play(bool tutorials = false) { if (!tutorials) SkipTutorials(); Click("btnPlay"); Click("btnDifficultyEasy"); Host.Run("click btnInitialControls2"); Until("gameScene"); Engine.Frames(60); }
 
 	static void Key() { Host.Run("key Escape"); Engine.Frames(2); }
 

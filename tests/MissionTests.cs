@@ -9,17 +9,6 @@ public class MissionTests
 
 	static void Wait(Func<bool> done) { for (int i = 0; i < 3600 && !done(); i++) Engine.Frame(); }
 
-	// A new player's first run: Easy, then touch controls in the picker.
-	internal static void Fly()
-	{
-		SkipTutorials();
-		Click("btnPlay");
-		Click("btnDifficultyEasy");
-		Host.Run("click btnInitialControls2");
-		Until("gameScene");
-		Engine.Frames(60);
-	}
-
 	// Touch steering held right, into the terrain wall.
 	internal static void Die()
 	{
@@ -44,7 +33,7 @@ public class MissionTests
 		Globals.gamesPlayed = 1;
 
 		// Rank 1: a boost bought (coins spent), the best beaten.
-		Fly();
+		Play();
 		// Bought boosts count when their window closes.
 		Click("btnInGameNoPowerDown", 240);
 		Die();

@@ -20,7 +20,6 @@ public class PluginTests : IDisposable
 		Boot(true, () => Host.Out = seen = new StringWriter());
 		if (menu != null) menu();
 		Play();
-		Engine.Frames(60);
 	}
 
 	// Steers into the terrain wall and skips the save-me: game over.

@@ -39,7 +39,7 @@ static class Run
 		Assert.Empty(Engine.Errors);
 	}
 
-	// From the main menu, as a player: play, Easy, and touch controls when the picker asks.
+	// From the main menu, as a player: play, Easy, and touch controls when the picker asks; a second of the run.
 	public static void Play(bool tutorials = false)
 	{
 		if (!tutorials) SkipTutorials();
@@ -47,6 +47,7 @@ static class Run
 		if (Globals.playerActions.everShownInitialControls) Host.Run("click btnDifficultyEasy");
 		else { Click("btnDifficultyEasy"); Host.Run("click btnInitialControls2"); }
 		Until("gameScene");
+		Engine.Frames(60);
 	}
 
 	// Clicks, then lets the panels move; returns what the host printed.

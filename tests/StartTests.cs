@@ -11,7 +11,7 @@ public class StartTests
 		StringWriter output = new StringWriter();
 		Boot(true, () => Host.Out = output);
 		Assert.StartsWith("scene: loadingScene\nscene: menuScene\n", output.ToString());
-		MissionTests.Fly();
+		Play();
 		Assert.Equal(220, GameObject.Find("Main Manager").GetComponent<HandicapPoolManager>().turretAmmoPool.Count);
 	}
 
@@ -28,7 +28,7 @@ public class StartTests
 	{
 		Assert.Equal(Localization.Localize("Hint0") + "imgHint1: inactive", StartHint(true));
 		// A run's loading, without a hint, keeps the order; the hint index reaches the disk on quit.
-		MissionTests.Fly();
+		Play();
 		Host.Quit();
 		Assert.Equal(Localization.Localize("Hint1") + "imgHint1: active", StartHint(false));
 		PlayerPrefs.SetInt("LastHintIndex", 13);
@@ -101,7 +101,7 @@ public class StartTests
 		Click("btnControls");
 		Click("btnControlsVerticalInvertUnchecked");
 		Click("btnControlsBack");
-		MissionTests.Fly();
+		Play();
 		Host.Run("click btnInGameHeadStart");
 		Click("btnInGameNoPowerDown", 240);
 		MissionTests.Die();
