@@ -20,10 +20,7 @@ public class FlightTests
 
 	static int ActiveCount(System.Collections.Generic.List<GameObject> list) { return list.FindAll(g => g.activeSelf).Count; }
 
-	// The stick held right, into the terrain wall.
-	static void SteerRight() { Host.Run("touch 900 360"); Engine.Frames(2); Host.Run("touch 1100 360"); }
-
-	static void FlyToBoss() { for (int i = 0; i < 6000 && !Globals.gameStats.isInBossMode; i++) Engine.Frame(); Assert.True(Globals.gameStats.isInBossMode); }
+	static void FlyToBoss() { Wait(() => Globals.gameStats.isInBossMode, 6000); Assert.True(Globals.gameStats.isInBossMode); }
 
 	[Fact]
 	public void TouchJoystickFireTiltAndGamepadSteerThePlane()

@@ -8,7 +8,7 @@ public class HudTests
 	static void Key() { Host.Run("key Escape"); Engine.Frames(2); }
 
 	// Steered into the terrain wall.
-	static void Die() { Host.Run("touch 900 360"); Engine.Frames(2); Host.Run("touch 1100 360"); for (int i = 0; i < 300 && Globals.selectedPlane.isAlive; i++) Engine.Frame(); Host.Run("release"); Engine.Frames(2); }
+	static void Die() { Crash(300); Engine.Frames(2); }
 
 	[Fact]
 	public void HudFollowsTheRunAndEachMoveTutorialShowsOnce()
@@ -181,7 +181,7 @@ public class HudTests
 		SkipTutorials();
 		Globals.tutorialManager.shownBossTutorial = Globals.tutorialManager.shownBossTutorial2 = false;
 		Play(true);
-		for (int i = 0; i < 6000 && !Globals.gameStats.isInBossMode; i++) Engine.Frame();
+		Wait(() => Globals.gameStats.isInBossMode, 6000);
 		Engine.Frames(2);
 		Assert.Equal(LanguageHelper.GetBossTutorialLeftText(), Text("lblMessageBox"));
 		Key();
@@ -202,11 +202,11 @@ public class HudTests
 		Boot();
 		Globals.playerStats.localMaxScore = 300;
 		Play();
-		for (int i = 0; i < 600 && !Show("panelTargetScore").Contains(": active"); i++) Engine.Frame();
+		Wait(() => Show("panelTargetScore").Contains(": active"), 600);
 		Assert.Equal(LanguageHelper.GetYouText(), Text("lblTargetScoreName"));
 		Engine.Frames(30);
 		Assert.Equal((300 - (int)Globals.gameStats.score).ToString(), Text("lblTargetScoreValue"));
-		for (int i = 0; i < 600 && Globals.gameStats.score < 300; i++) Engine.Frame();
+		Wait(() => Globals.gameStats.score >= 300, 600);
 		Engine.Frames(60);
 		Assert.StartsWith("panelTargetScore: inactive", Show("panelTargetScore"));
 	}

@@ -7,18 +7,7 @@ public class MissionTests
 {
 	internal static MissionManager Missions() { return GameObject.Find("Main Manager").GetComponent<MissionManager>(); }
 
-	static void Wait(Func<bool> done) { for (int i = 0; i < 3600 && !done(); i++) Engine.Frame(); }
-
-	// Touch steering held right, into the terrain wall.
-	internal static void Die()
-	{
-		Host.Run("touch 900 360");
-		Engine.Frame();
-		Host.Run("touch 1100 360");
-		Wait(() => !Globals.selectedPlane.isAlive);
-		Host.Run("release");
-		Engine.Frames(60);
-	}
+	internal static void Die() { Crash(3600); Engine.Frames(60); }
 
 	[Fact]
 	public void PlayCompletesTheMissionSetsAndGameOverPaysLevelAndRank()
@@ -61,8 +50,8 @@ public class MissionTests
 		Host.Run("touch 1100 560");
 		Engine.Frames(21);
 		Host.Run("touch 200 360");
-		Wait(() => Globals.gameStats.isInBossMode);
-		Wait(() => !Globals.gameStats.isInBossMode);
+		Wait(() => Globals.gameStats.isInBossMode, 3600);
+		Wait(() => !Globals.gameStats.isInBossMode, 3600);
 		DailyMission daily = Missions().dailyMission;
 		Assert.False(daily.isActive);
 		Assert.Equal(DateTime.Today.AddDays(1), daily.timeForNextMission);

@@ -22,14 +22,11 @@ public class PluginTests : IDisposable
 		Play();
 	}
 
-	// Steers into the terrain wall and skips the save-me: game over.
-	static void Crash()
+	// Into the terrain wall, and the save-me skipped: game over.
+	static void GameOver()
 	{
-		Host.Run("touch 900 360");
-		Engine.Frames(2);
-		Host.Run("touch 1100 360");
-		Engine.Frames(200);
-		Host.Run("release");
+		Crash(200);
+		Engine.Frames(60);
 		Click("btnSaveMeSkip", 300);
 	}
 
@@ -81,7 +78,7 @@ public class PluginTests : IDisposable
 			Assert.Equal(new[] { "Ann L", "Bob" }, TPFacebookManager.fbFriendList.ConvertAll(f => f.Name));
 			Assert.Contains("apprequests: " + Localization.Localize("InviteFriendsMessage"), Click("btnInviteFriends"));
 		});
-		Crash();
+		GameOver();
 		int score = (int)Globals.gameStats.score;
 		Assert.Contains("Facebook: score " + score + " posted", seen.ToString());
 		Assert.Contains("share: " + LanguageHelper.GetFBShareCaptionText(score), Click("btnPopupMenuFBShare"));
@@ -95,7 +92,7 @@ public class PluginTests : IDisposable
 			Facebook.grantsPublish = false;
 			Assert.Contains("permissions asked", Click("btnFacebookLogin"));
 		});
-		Crash();
+		GameOver();
 		Assert.DoesNotContain("Facebook: score", seen.ToString());
 		Assert.StartsWith("btnPopupMenuFBShare: inactive", Show("btnPopupMenuFBShare"));
 	}
@@ -109,7 +106,7 @@ public class PluginTests : IDisposable
 			Assert.Contains("leaderboard YOUR_GPG_LEADERBOARD_ID shown", Click("btnLeaderboards"));
 			Assert.Contains("achievements shown", Click("btnAchievements"));
 		});
-		Crash();
+		GameOver();
 		string s = seen.ToString();
 		Assert.Contains("Play Games: score " + (int)Globals.gameStats.score + " posted", s);
 		Assert.Contains("COIN_COLLECTOR_ID unlocked", s);
@@ -124,7 +121,7 @@ public class PluginTests : IDisposable
 		Engine.Frames(60);
 		Host.Run("key Escape");
 		Engine.Frames(300);
-		Crash();
+		GameOver();
 		Assert.Equal("banner shown,banner hidden,banner shown,banner hidden,interstitial shown,banner hidden,banner shown",
 			string.Join(",", seen.ToString().Split('\n').Where(l => l.StartsWith("AdMob")).Select(l => l.Substring(7))));
 		Assert.Equal(1, AdMob.bannersCreated);

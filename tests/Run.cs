@@ -58,6 +58,20 @@ static class Run
 		return printed;
 	}
 
+	// Frames until done, at most that many.
+	public static void Wait(Func<bool> done, int frames) { for (int i = 0; i < frames && !done(); i++) Engine.Frame(); }
+
+	// The touch stick held right, toward the terrain wall.
+	public static void SteerRight() { Host.Run("touch 900 360"); Engine.Frames(2); Host.Run("touch 1100 360"); }
+
+	// Steered into the terrain wall until the plane is down (at most that many frames); then released.
+	public static void Crash(int frames)
+	{
+		SteerRight();
+		Wait(() => !Globals.selectedPlane.isAlive, frames);
+		Host.Run("release");
+	}
+
 	public static void SkipTutorials()
 	{
 		TutorialManager t = Globals.tutorialManager;
