@@ -104,10 +104,18 @@ public static class Host
 		slider.value = value;
 	}
 
-	static void Show(string name)
+	// The scene object of that name, active or not; "not found" is printed where there is none.
+	static GameObject Any(string name)
 	{
 		GameObject go = Engine.FindAny(name);
-		if (go == null) { Print(name + ": not found"); return; }
+		if (go == null) Print(name + ": not found");
+		return go;
+	}
+
+	static void Show(string name)
+	{
+		GameObject go = Any(name);
+		if (go == null) return;
 		string s = name + ": " + (go.activeInHierarchy ? "active" : "inactive");
 		UILabel label = go.GetComponent<UILabel>();
 		if (label != null) s += " text=" + label.text;
@@ -120,8 +128,8 @@ public static class Host
 
 	static void Where(string name)
 	{
-		GameObject go = Engine.FindAny(name);
-		if (go == null) { Print(name + ": not found"); return; }
+		GameObject go = Any(name);
+		if (go == null) return;
 		Print(name + ": pos=" + go.transform.position + " rot=" + go.transform.eulerAngles);
 	}
 
