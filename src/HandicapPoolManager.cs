@@ -173,7 +173,7 @@ public class HandicapPoolManager : MonoBehaviour, IPoolManager
     
     /// <summary>
     /// Swaps from the end toward the front. The int overload of Random.Range excludes its maximum,
-    /// so swapIndex is always below retryCount. Lists with 0 or 1 items are left untouched.
+    /// so its bound is retryCount + 1 and an item may keep its place. Lists with 0 or 1 items are left untouched.
     /// </summary>
     private static void ShuffleList(List<GameObject> list) 
     {
@@ -181,7 +181,7 @@ public class HandicapPoolManager : MonoBehaviour, IPoolManager
    		while (retryCount > 1) 
    		{
    			retryCount--;
-   			int swapIndex = UnityEngine.Random.Range(0, retryCount);
+   			int swapIndex = UnityEngine.Random.Range(0, retryCount + 1);
    			
    			GameObject value = list[swapIndex];
    			list[swapIndex] = list[retryCount];

@@ -246,6 +246,7 @@ public class MenuFreeCoinsManager : MonoBehaviour {
                 messageBoxManager.MoveIn(MessageBoxType.Info, LanguageHelper.GetMessageBoxAwardGemsText(2), LanguageHelper.GetMessageBoxOKText(), false, true, false);
             }
             else {
+                Globals.playerStats.lifetimeWatchedVideoCount++;
                 Globals.playerStats.totalCoins += 500;
                 Globals.playerStats.lifetimeCoins += 500;
 

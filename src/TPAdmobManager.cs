@@ -66,11 +66,14 @@ public class TPAdmobManager
     {
         forceShowAd = forceShow;
 
-        // A forced request sends no new request itself. It only relies on a later load event to
-        // show the ad.
-        if (!forceShow && !HasCachedInsterstitial())
+        // A forced request shows a cached ad at once; otherwise the ad shows when the request loads.
+        if (!HasCachedInsterstitial())
         {
             AdMob.requestInterstital(ADMOB_INTERSTITIAL_ANDROID_ID, ADMOB_INTERSTITIAL_IOS_ID);
+        }
+        else if (forceShow)
+        {
+            ShowInterstitial();
         }
     }
 	

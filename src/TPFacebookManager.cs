@@ -95,10 +95,10 @@ public class TPFacebookManager
     {
         fbPermissionPublishOnServer = false;
 
-        // On error the function returns before fbInitialPermissionCheckCompleted is set, so
-        // InitialFBChecksCompleted stays false.
+        // An error still completes the initial check, with publish permission left false.
         if (error != null)
         {
+            fbInitialPermissionCheckCompleted = true;
             return;
         }
 
@@ -166,6 +166,7 @@ public class TPFacebookManager
 
         if (error != null)
         {
+            LoginFailed(null);
             return;
         }
 
@@ -220,6 +221,7 @@ public class TPFacebookManager
 
         if (error != null)
         {
+            LoginFailed(null);
             return;
         }
 

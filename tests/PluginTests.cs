@@ -98,6 +98,18 @@ public class PluginTests : IDisposable
 	}
 
 	[Fact]
+	public void AFailedPermissionLookupAfterLoginReportsTheLoginFailed()
+	{
+		Boot();
+		bool failed = false;
+		TPFacebookManager.fbLoginFailed += () => failed = true;
+		Facebook.permissionLookupFails = true;
+		Assert.DoesNotContain("permissions asked", Click("btnFacebookLogin"));
+		Assert.True(failed);
+		Assert.False(TPFacebookManager.IsLoggedIn());
+	}
+
+	[Fact]
 	public void PlayGamesShowsTheBoardsAndGameOverPostsTheScoreAndEveryTierReached()
 	{
 		Fly(() =>

@@ -16,8 +16,8 @@ namespace Prime31
 
 		public static bool sessionOpen;
 		public static List<string> permissions = new List<string>();
-		// Test controls: the server rejects the device's session; the player declines publishing.
-		public static bool serverRejectsSession;
+		// Test controls: the server rejects the device's session; its permission lookup fails; the player declines publishing.
+		public static bool serverRejectsSession, permissionLookupFails;
 		public static bool grantsPublish = true;
 		// Read back by tests.
 		public static List<int> postedScores = new List<int>();
@@ -41,8 +41,9 @@ namespace Prime31
 
 		public void getSessionPermissionsOnServer(Action<string, List<string>> completionHandler)
 		{
-			if (sessionOpen) completionHandler(null, new List<string>(permissions));
-			else completionHandler("no session", null);
+			if (!sessionOpen) completionHandler("no session", null);
+			else if (permissionLookupFails) completionHandler("network error", null);
+			else completionHandler(null, new List<string>(permissions));
 		}
 
 		public void getMe(Action<string, FacebookMeResult> completionHandler)
