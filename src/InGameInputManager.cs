@@ -147,10 +147,10 @@ public class InGameInputManager : MonoBehaviour
 			
 		}
 		
-		float acceleratometerSensitivityCoeff = Globals.controlSettings.GetSensitivityCoeff();		
+		float accelerometerSensitivityCoeff = Globals.controlSettings.GetSensitivityCoeff();		
 		// Clamping to ±coeff and then multiplying by 1/coeff gives a full range of ±1. For
 		// example, with coeff 0.5 a tilt of 0.3 × 3 = 0.9 clamps to 0.5, which becomes 1.0.
-		float sensitivityMultiplier = 1 / acceleratometerSensitivityCoeff;
+		float sensitivityMultiplier = 1 / accelerometerSensitivityCoeff;
 		// Maps full stick deflection to ±1. For example, joystickSize 0.2 gives a ratio of 5, so
 		// 0.2 × 5 = 1.
 		float verticalToHorizontalRatio = 1 / joystickSize;
@@ -169,7 +169,7 @@ public class InGameInputManager : MonoBehaviour
 		}
 		else if(Globals.controlSettings.horizontalControllerMode == ControllerMode.Accelerometer)
 		{
-			horizontalTilt = Mathf.Clamp((Input.acceleration.x - Globals.controlSettings.calibrationOffsetX) * 3, -acceleratometerSensitivityCoeff, acceleratometerSensitivityCoeff) * sensitivityMultiplier;
+			horizontalTilt = Mathf.Clamp((Input.acceleration.x - Globals.controlSettings.calibrationOffsetX) * 3, -accelerometerSensitivityCoeff, accelerometerSensitivityCoeff) * sensitivityMultiplier;
 		}
 		else
 		{
@@ -189,7 +189,7 @@ public class InGameInputManager : MonoBehaviour
 		}
 		else if(Globals.controlSettings.verticalControllerMode == ControllerMode.Accelerometer)
 		{
-			verticalTilt = Mathf.Clamp((Input.acceleration.y - Globals.controlSettings.calibrationOffsetY) * 3, -acceleratometerSensitivityCoeff, acceleratometerSensitivityCoeff) * sensitivityMultiplier;
+			verticalTilt = Mathf.Clamp((Input.acceleration.y - Globals.controlSettings.calibrationOffsetY) * 3, -accelerometerSensitivityCoeff, accelerometerSensitivityCoeff) * sensitivityMultiplier;
 		}
 		else
 		{

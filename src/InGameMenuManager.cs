@@ -1600,7 +1600,7 @@ public class InGameMenuManager : MonoBehaviour
 			GameObject plane = GameObject.FindGameObjectWithTag("Plane" + Globals.selectedPlane.index);
 	        PlaneMover planeMover = plane.GetComponent<PlaneMover>();
 
-	        planeMover.startPositon = pos;
+	        planeMover.startPosition = pos;
 			planeMover.lookDirection = angle;
 
 			planeMover.strafeDist = 0;

@@ -10,7 +10,7 @@ public class PlaneMover : MonoBehaviour
 	public float speed;
 	public float trivialSpeed;
 	public Vector3 lookDirection = new Vector3(1, 0, 0);
-	public Vector3 startPositon;
+	public Vector3 startPosition;
 	public float strafeDist;
 	public float elevateDist;
 	public float startElevateDist;
@@ -46,7 +46,7 @@ public class PlaneMover : MonoBehaviour
 		Globals.gameStats.difficulty = Utility.GetStartDifficultyByDifficulty();
 		Globals.gameState = GameState.Playing;
 
-		startPositon = transform.position;
+		startPosition = transform.position;
 		inputManager = GameObject.Find("Input Manager").GetComponent<InGameInputManager>();
 		AudioManager audioManager = GameObject.Find("Audio Manager").GetComponent<AudioManager>();
 		audioManager.InGameMusicPlay();
@@ -102,8 +102,8 @@ public class PlaneMover : MonoBehaviour
 
 		Vector3 forward = lookDirection.normalized;
 		Vector3 right = Vector3.Cross(Vector3.up, forward).normalized;
-		startPositon += forward * speed * dt;
-		transform.position = startPositon + right * strafeDist + Vector3.up * (elevateDist + startElevateDist);
+		startPosition += forward * speed * dt;
+		transform.position = startPosition + right * strafeDist + Vector3.up * (elevateDist + startElevateDist);
 
 		rollRot = Mathf.Lerp(rollRot, -45f * horizontalTilt, 5f * dt);
 		pitchRot = Mathf.Lerp(pitchRot, -30f * verticalTilt, 5f * dt);

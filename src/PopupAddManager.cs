@@ -7,7 +7,7 @@ public class PopupAddManager
 		if (Globals.playerStats.hasPermanentRemoveAds)
 			return;
 
-		if (TPAdmobManager.HasCachedInsterstitial())
+		if (TPAdmobManager.HasCachedInterstitial())
 		{
 			TPAdmobManager.ShowInterstitial();
 			TPAdmobManager.RequestInterstitial(false);

@@ -67,7 +67,7 @@ public class TPAdmobManager
         forceShowAd = forceShow;
 
         // A forced request shows a cached ad at once; otherwise the ad shows when the request loads.
-        if (!HasCachedInsterstitial())
+        if (!HasCachedInterstitial())
         {
             AdMob.requestInterstital(ADMOB_INTERSTITIAL_ANDROID_ID, ADMOB_INTERSTITIAL_IOS_ID);
         }
@@ -85,7 +85,7 @@ public class TPAdmobManager
         forceShowAd = false;
     }
 
-    public static bool HasCachedInsterstitial()
+    public static bool HasCachedInterstitial()
     {
         return AdMob.isInterstitalReady();
     }

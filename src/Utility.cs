@@ -85,7 +85,7 @@ public class Utility : MonoBehaviour {
 		return 7500 * (Globals.selectedPlane.index * (Globals.selectedPlane.index + 1));
 	}
 	
-	public static int CalculateShopUgradeCost(int startVal) {
+	public static int CalculateShopUpgradeCost(int startVal) {
 		
 		int cost = 500;
 		

@@ -69,7 +69,7 @@ public class StartTests
 		Globals.selectedPlane.index = 1;
 		Globals.playerStats.cheaperRepairUpgradeCount = 2;
 		Assert.Equal(54, Utility.CalculateRepairCost(40, 100));
-		Assert.Equal(4000, Utility.CalculateShopUgradeCost(3));
+		Assert.Equal(4000, Utility.CalculateShopUpgradeCost(3));
 		Assert.Equal(500, Utility.CalculateLevelAwardCoin(2));
 		Assert.Equal(1500, Utility.CalculateRankAwardCoin(3));
 		Assert.Equal(5, Utility.CalculateRankAwardGem(7));
