@@ -31,7 +31,7 @@ public class GUIButton : MonoBehaviour
 		}
 		// With an instance, the method runs on that object's component named className.
 		MonoBehaviour instanceMonoBehaviour = this.instance.GetComponent(this.className) as MonoBehaviour;
-		MethodInfo methodInfo2 = Type.GetType(this.className).GetMethod(this.functionName);
-		methodInfo2.Invoke(instanceMonoBehaviour, null);		
+		MethodInfo instanceMethodInfo = Type.GetType(this.className).GetMethod(this.functionName);
+		instanceMethodInfo.Invoke(instanceMonoBehaviour, null);		
 	}
 }

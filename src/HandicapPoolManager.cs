@@ -51,16 +51,16 @@ public class HandicapPoolManager : MonoBehaviour, IPoolManager
     		{
     			// The parked height of 100000 is what HandicapHandler treats as free, since it
     			// checks for y above 90000.
-    			GameObject evt = Instantiate(pair.ObjectPrefab, new Vector3(0, 100000, 0), Quaternion.identity) as GameObject;
-    			evt.SetActive(false);
+    			GameObject handicap = Instantiate(pair.ObjectPrefab, new Vector3(0, 100000, 0), Quaternion.identity) as GameObject;
+    			handicap.SetActive(false);
     			// The objects outlive scene loads, and every call to InitializePool instantiates a
     			// further full set.
-    			DontDestroyOnLoad(evt);
-    			if(!handicaps.ContainsKey(evt.tag))
+    			DontDestroyOnLoad(handicap);
+    			if(!handicaps.ContainsKey(handicap.tag))
     			{
-    				handicaps.Add(evt.tag, new List<GameObject>());
+    				handicaps.Add(handicap.tag, new List<GameObject>());
     			}
-    			(handicaps[evt.tag] as List<GameObject>).Add(evt);
+    			(handicaps[handicap.tag] as List<GameObject>).Add(handicap);
     		}
     	}
     	
@@ -77,10 +77,10 @@ public class HandicapPoolManager : MonoBehaviour, IPoolManager
     	int turretAmmoPoolSize = 220;
     	for(int i = 0; i < turretAmmoPoolSize; ++i)
     	{
-    		GameObject evt = Instantiate(turretAmmoPrefab, new Vector3(0, 100000, 0), Quaternion.identity) as GameObject;
-    		evt.SetActive(false);
-    		DontDestroyOnLoad(evt);
-    		turretAmmoPool.Add(evt);
+    		GameObject ammo = Instantiate(turretAmmoPrefab, new Vector3(0, 100000, 0), Quaternion.identity) as GameObject;
+    		ammo.SetActive(false);
+    		DontDestroyOnLoad(ammo);
+    		turretAmmoPool.Add(ammo);
     	}
     	turretAmmoPoolIndex = 0;
     	
@@ -88,10 +88,10 @@ public class HandicapPoolManager : MonoBehaviour, IPoolManager
     	int missileAmmoPoolSize = 24;
     	for(int i = 0; i < missileAmmoPoolSize; ++i)
     	{
-    		GameObject evt = Instantiate(missileAmmoPrefab, new Vector3(0, 100000, 0), Quaternion.identity) as GameObject;
-    		evt.SetActive(false);
-    		DontDestroyOnLoad(evt);
-    		missileAmmoPool.Add(evt);
+    		GameObject ammo = Instantiate(missileAmmoPrefab, new Vector3(0, 100000, 0), Quaternion.identity) as GameObject;
+    		ammo.SetActive(false);
+    		DontDestroyOnLoad(ammo);
+    		missileAmmoPool.Add(ammo);
     	}
     	missileAmmoPoolIndex = 0;
     	
@@ -109,10 +109,10 @@ public class HandicapPoolManager : MonoBehaviour, IPoolManager
     	int planeAmmoPoolSize = 18;
     	for(int i = 0; i < planeAmmoPoolSize; ++i)
     	{
-    		GameObject evt = Instantiate(planeAmmoPrefab, new Vector3(0, 100000, 0), Quaternion.identity) as GameObject;
-    		evt.SetActive(false);
-    		DontDestroyOnLoad(evt);
-    		planeAmmoPool.Add(evt);
+    		GameObject ammo = Instantiate(planeAmmoPrefab, new Vector3(0, 100000, 0), Quaternion.identity) as GameObject;
+    		ammo.SetActive(false);
+    		DontDestroyOnLoad(ammo);
+    		planeAmmoPool.Add(ammo);
     	}
     	planeAmmoPoolIndex = 0;
     }
@@ -173,19 +173,19 @@ public class HandicapPoolManager : MonoBehaviour, IPoolManager
     
     /// <summary>
     /// Swaps from the end toward the front. The int overload of Random.Range excludes its maximum,
-    /// so its bound is retryCount + 1 and an item may keep its place. Lists with 0 or 1 items are left untouched.
+    /// so its bound is unshuffledCount + 1 and an item may keep its place. Lists with 0 or 1 items are left untouched.
     /// </summary>
     private static void ShuffleList(List<GameObject> list) 
     {
-    	int retryCount = list.Count;
-   		while (retryCount > 1) 
+    	int unshuffledCount = list.Count;
+   		while (unshuffledCount > 1) 
    		{
-   			retryCount--;
-   			int swapIndex = UnityEngine.Random.Range(0, retryCount + 1);
+   			unshuffledCount--;
+   			int swapIndex = UnityEngine.Random.Range(0, unshuffledCount + 1);
    			
    			GameObject value = list[swapIndex];
-   			list[swapIndex] = list[retryCount];
-   			list[retryCount] = value;
+   			list[swapIndex] = list[unshuffledCount];
+   			list[unshuffledCount] = value;
    		}
 	}
 }

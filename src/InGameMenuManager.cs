@@ -1595,13 +1595,13 @@ public class InGameMenuManager : MonoBehaviour
             // entry direction.
             Vector3 pos = landscapeManager.currentTerrainEnterPosition;
 			pos.y = 10;
-			Vector3 angle = landscapeManager.currentTerrainEnterDirection; 
+			Vector3 direction = landscapeManager.currentTerrainEnterDirection; 
 			
 			GameObject plane = GameObject.FindGameObjectWithTag("Plane" + Globals.selectedPlane.index);
 	        PlaneMover planeMover = plane.GetComponent<PlaneMover>();
 
 	        planeMover.startPosition = pos;
-			planeMover.lookDirection = angle;
+			planeMover.lookDirection = direction;
 
 			planeMover.strafeDist = 0;
 			planeMover.elevateDist = 0;
@@ -1620,7 +1620,7 @@ public class InGameMenuManager : MonoBehaviour
             planeFollowCamera.currentFollowDistance = -1;
 
             plane.transform.position = pos;
-            plane.transform.rotation = Quaternion.LookRotation(angle);
+            plane.transform.rotation = Quaternion.LookRotation(direction);
 
 			Globals.selectedPlane.currentHealth = Globals.selectedPlane.maxHealth;
 			Globals.selectedPlane.damageLeft = 0;

@@ -35,7 +35,7 @@ public class MenuDailyMissionManager : MonoBehaviour {
     /// only when currentDay differs from this, so a change of isActive within the same day does not
     /// repaint them.
     /// </summary>
-    private int oldCase = -1;
+    private int lastPaintedDay = -1;
     
     private void Awake() {
         missionManager = GameObject.Find("Main Manager").GetComponent<MissionManager>();
@@ -68,7 +68,7 @@ public class MenuDailyMissionManager : MonoBehaviour {
     private void Start() {
         // Forces the first FixedUpdate to repaint the day row even if this object is re-enabled
         // with a stale value.
-        oldCase = -1;
+        lastPaintedDay = -1;
     }
 
     private void FixedUpdate() {
@@ -96,7 +96,7 @@ public class MenuDailyMissionManager : MonoBehaviour {
         
         // A currentDay outside 1–5 leaves the row exactly as it was last painted.
         if (missionManager.dailyMission.currentDay == 1) {
-            if (oldCase != 1) {
+            if (lastPaintedDay != 1) {
                 // Earlier days always show a check. The current day's check appears only once its
                 // mission is no longer active. Only the current day gets the highlight color.
                 imgDailyMissionDay1Ok.SetActive(!missionManager.dailyMission.isActive);
@@ -111,11 +111,11 @@ public class MenuDailyMissionManager : MonoBehaviour {
                 imgDailyMissionDay4Background.color = dayNormalColor;
                 imgDailyMissionDay5Background.color = dayNormalColor;
                 
-                oldCase = 1;
+                lastPaintedDay = 1;
             }
         }
         else if (missionManager.dailyMission.currentDay == 2) {
-            if (oldCase != 2) {
+            if (lastPaintedDay != 2) {
                 imgDailyMissionDay1Ok.SetActive(true);
                 imgDailyMissionDay2Ok.SetActive(!missionManager.dailyMission.isActive);
                 imgDailyMissionDay3Ok.SetActive(false);
@@ -128,11 +128,11 @@ public class MenuDailyMissionManager : MonoBehaviour {
                 imgDailyMissionDay4Background.color = dayNormalColor;
                 imgDailyMissionDay5Background.color = dayNormalColor;
                 
-                oldCase = 2;
+                lastPaintedDay = 2;
             }
         }
         else if (missionManager.dailyMission.currentDay == 3) {
-            if (oldCase != 3) {
+            if (lastPaintedDay != 3) {
                 imgDailyMissionDay1Ok.SetActive(true);
                 imgDailyMissionDay2Ok.SetActive(true);
                 imgDailyMissionDay3Ok.SetActive(!missionManager.dailyMission.isActive);
@@ -145,11 +145,11 @@ public class MenuDailyMissionManager : MonoBehaviour {
                 imgDailyMissionDay4Background.color = dayNormalColor;
                 imgDailyMissionDay5Background.color = dayNormalColor;
                 
-                oldCase = 3;
+                lastPaintedDay = 3;
             }
         }
         else if (missionManager.dailyMission.currentDay == 4) {
-            if (oldCase != 4) {
+            if (lastPaintedDay != 4) {
                 imgDailyMissionDay1Ok.SetActive(true);
                 imgDailyMissionDay2Ok.SetActive(true);
                 imgDailyMissionDay3Ok.SetActive(true);
@@ -162,11 +162,11 @@ public class MenuDailyMissionManager : MonoBehaviour {
                 imgDailyMissionDay4Background.color = dayHighlightColor;
                 imgDailyMissionDay5Background.color = dayNormalColor;
                 
-                oldCase = 4;
+                lastPaintedDay = 4;
             }
         }
         else if (missionManager.dailyMission.currentDay == 5) {
-            if (oldCase != 5) {
+            if (lastPaintedDay != 5) {
                 imgDailyMissionDay1Ok.SetActive(true);
                 imgDailyMissionDay2Ok.SetActive(true);
                 imgDailyMissionDay3Ok.SetActive(true);
@@ -179,7 +179,7 @@ public class MenuDailyMissionManager : MonoBehaviour {
                 imgDailyMissionDay4Background.color = dayNormalColor;
                 imgDailyMissionDay5Background.color = dayHighlightColor;
                 
-                oldCase = 5;
+                lastPaintedDay = 5;
             }
         }
     }

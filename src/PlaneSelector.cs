@@ -61,11 +61,11 @@ public class PlaneSelector : MonoBehaviour
         float modd = (MenuGlobals.planeDistance * 2.0f + camPos.x - MenuGlobals.cameraXOffset) % MenuGlobals.planeDistance;
 		// Distance to the nearest plane slot. It is 0 when centred on a plane and planeDistance/2
 		// halfway between two planes.
-		float lightD = Mathf.Min (modd, MenuGlobals.planeDistance - modd);
+		float distanceToPlane = Mathf.Min (modd, MenuGlobals.planeDistance - modd);
 		// Full intensity (coeff * 0.5 = 10) when centred on a plane, falling to 0 at the midpoint,
 		// so the lights dim while the camera is between planes.
-		spotLight.intensity = spotLightCoeff * (0.5f - lightD / MenuGlobals.planeDistance);
-        spotLight2.intensity = spotLightCoeff * (0.5f - lightD / MenuGlobals.planeDistance);
+		spotLight.intensity = spotLightCoeff * (0.5f - distanceToPlane / MenuGlobals.planeDistance);
+        spotLight2.intensity = spotLightCoeff * (0.5f - distanceToPlane / MenuGlobals.planeDistance);
 
 		// While the return tween runs, drag input is ignored so it cannot fight iTween over the
 		// camera position.

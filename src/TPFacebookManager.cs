@@ -104,9 +104,9 @@ public class TPFacebookManager
 
         if (permissionList != null)
         {
-			foreach (string per in permissionList)
+			foreach (string permission in permissionList)
 			{
-                if (per == "publish_actions")
+                if (permission == "publish_actions")
                 {
                     fbPermissionPublishOnServer = true;
                     break;
@@ -172,9 +172,9 @@ public class TPFacebookManager
 
         if (permissionList != null)
         {
-			foreach (string per in permissionList)
+			foreach (string permission in permissionList)
 			{
-                if (per == "publish_actions")
+                if (permission == "publish_actions")
                 {
                     fbPermissionPublishOnServer = true;
                     break;
@@ -227,9 +227,9 @@ public class TPFacebookManager
 
         if (permissionList != null)
         {
-			foreach (string per in permissionList)
+			foreach (string permission in permissionList)
 			{
-                if (per == "publish_actions")
+                if (permission == "publish_actions")
                 {
                     fbPermissionPublishOnServer = true;
                     break;

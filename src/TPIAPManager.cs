@@ -151,61 +151,61 @@ public class TPIAPManager  {
 		}
 		
 		// loop through and setup the prices
-		foreach(IAPProduct re in products) {
-			string s = re.currencyCode + " ";
+		foreach(IAPProduct product in products) {
+			string s = product.currencyCode + " ";
 			// The currency prefix is cleared, so each stored price is the store's price string
 			// alone.
 			s = string.Empty;
-			switch (re.productId) {
+			switch (product.productId) {
 			case("coin1x"):
 				coin1xIsAvailable = true;
-				coin1xPrice = s + re.price;
+				coin1xPrice = s + product.price;
 				break;
 			case("coin2x"):
 				coin2xIsAvailable = true;
-				coin2xPrice = s + re.price;
+				coin2xPrice = s + product.price;
 				break;
 			case("coin3x"):
 				coin3xIsAvailable = true;
-				coin3xPrice = s + re.price;
+				coin3xPrice = s + product.price;
 				break;
 			case("coin4x"):
 				coin4xIsAvailable = true;
-				coin4xPrice = s + re.price;
+				coin4xPrice = s + product.price;
 				break;
 			case("coin5x"):
 				coin5xIsAvailable = true;
-				coin5xPrice = s + re.price;
+				coin5xPrice = s + product.price;
 				break;
 
 			case("gem1x"):
 				gem1xIsAvailable = true;
-				gem1xPrice = s + re.price;
+				gem1xPrice = s + product.price;
 				break;
 			case("gem2x"):
 				gem2xIsAvailable = true;
-				gem2xPrice = s + re.price;
+				gem2xPrice = s + product.price;
 				break;
 			case("gem3x"):
 				gem3xIsAvailable = true;
-				gem3xPrice = s + re.price;
+				gem3xPrice = s + product.price;
 				break;
 			case("gem4x"):
 				gem4xIsAvailable = true;
-				gem4xPrice = s + re.price;
+				gem4xPrice = s + product.price;
 				break;
 			case("gem5x"):
 				gem5xIsAvailable = true;
-				gem5xPrice = s + re.price;
+				gem5xPrice = s + product.price;
 				break;
 
 			case("doublecoins"):
 				doublecoinsIsAvailable = true;
-				doublecoinsPrice = s + re.price;
+				doublecoinsPrice = s + product.price;
 				break;
 			case("removeads"):
 				removeadsIsAvailable = true;
-				removeadsPrice = s + re.price;
+				removeadsPrice = s + product.price;
 				break;
 			default:
 				break;		
@@ -276,9 +276,9 @@ public class TPIAPManager  {
 	public static void RestoreCompletedTransactions () {
 		// Reads the Android purchase list already held by IAP and raises the restore event once
 		// for each item, at once and without a store round trip.
-		foreach(GooglePurchase re in IAP.androidPurchasedItems) {
+		foreach(GooglePurchase purchase in IAP.androidPurchasedItems) {
 			if(iapPurchaseRestoreEvent != null) {
-				iapPurchaseRestoreEvent(re.productId);
+				iapPurchaseRestoreEvent(purchase.productId);
 			}
 		}
 	}

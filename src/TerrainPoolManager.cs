@@ -27,10 +27,10 @@ public class TerrainPoolManager : MonoBehaviour, IPoolManager {
 	/// list.
 	/// </summary>
 	void InitTerrains(List<GameObject> prefabList, List<GameObject> terrainList) {
-		foreach(GameObject key in prefabList) {
+		foreach(GameObject prefab in prefabList) {
 			
 			// Created at the origin with a 90° yaw; ResetTerrains restores this same pose.
-			GameObject go = Instantiate(key, new Vector3(0, 0, 0), Quaternion.Euler(0,90,0)) as GameObject;
+			GameObject go = Instantiate(prefab, new Vector3(0, 0, 0), Quaternion.Euler(0,90,0)) as GameObject;
 			Transform goTransform = go.transform;
 			
 			Transform itemsTransform = goTransform.FindChild("Items");

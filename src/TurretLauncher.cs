@@ -94,10 +94,10 @@ public class TurretLauncher : MonoBehaviour {
 			if(distToLauncher < this.launchDistance) {
 				// The ammo pool index is shared and advanced round-robin; an empty pool makes the
 				// modulo throw.
-				int handicapPoolIndex = this.handicapPoolManager.turretAmmoPoolIndex;
+				int ammoPoolIndex = this.handicapPoolManager.turretAmmoPoolIndex;
 				this.handicapPoolManager.turretAmmoPoolIndex = (this.handicapPoolManager.turretAmmoPoolIndex + 1) % this.handicapPoolManager.turretAmmoPool.Count;
 				
-				GameObject ammo = this.handicapPoolManager.turretAmmoPool[handicapPoolIndex];
+				GameObject ammo = this.handicapPoolManager.turretAmmoPool[ammoPoolIndex];
 				
 				if(ammo != null) {
 					Transform ammoTransform = ammo.transform;

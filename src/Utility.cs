@@ -46,9 +46,9 @@ public class Utility : MonoBehaviour {
 	/// </summary>
 	public static float DistSquareHorizontal(Vector3 v1, Vector3 v2) {
 		float dX = v1[0] - v2[0];
-		float dY = v1[2] - v2[2];
+		float dZ = v1[2] - v2[2];
 		
-		return dX*dX + dY*dY;
+		return dX*dX + dZ*dZ;
 	}
 	
 	/// <summary>
