@@ -79,9 +79,9 @@ public class BossManager : MonoBehaviour
 
 	private void Start()
 	{
-		inputManager = (GameObject.Find("Input Manager").GetComponent<InGameInputManager>());
-		audioManager = (GameObject.Find("Audio Manager").GetComponent(typeof(AudioManager)) as AudioManager);
-		inGameMissionController = (GameObject.Find("Game Manager").GetComponent<InGameMissionController>());
+		inputManager = GameObject.Find("Input Manager").GetComponent<InGameInputManager>();
+		audioManager = GameObject.Find("Audio Manager").GetComponent(typeof(AudioManager)) as AudioManager;
+		inGameMissionController = GameObject.Find("Game Manager").GetComponent<InGameMissionController>();
 		
 		// The plane is found by the tag "Plane" plus the selected index, so each plane prefab must
 		// carry the matching tag.
@@ -345,10 +345,9 @@ public class BossManager : MonoBehaviour
 			if(ammoObj1 != null)
 			{
 				Transform ammoTrans1 = ammoObj1.transform;
-				Vector3 ammoDirection1 = planeMover.lookDirection;
 				
 				ammoTrans1.position = ammo1Trans.position;
-				ammoTrans1.rotation = Quaternion.LookRotation(ammoDirection1);
+				ammoTrans1.rotation = Quaternion.LookRotation(planeMover.lookDirection);
 				
 				ammoObj1.SetActive(true);
 				
@@ -367,10 +366,9 @@ public class BossManager : MonoBehaviour
 			if(ammoObj2 != null)
 			{
 				Transform ammoTrans2 = ammoObj2.transform;
-				Vector3 ammoDirection2 = planeMover.lookDirection;
 				
 				ammoTrans2.position = ammo2Trans.position;
-				ammoTrans2.rotation = Quaternion.LookRotation(ammoDirection2);
+				ammoTrans2.rotation = Quaternion.LookRotation(planeMover.lookDirection);
 				
 				ammoObj2.SetActive(true);
 				

@@ -11,10 +11,10 @@ public class ColliderHandler : MonoBehaviour
 	
 	private void Start()
 	{
-		effects = (GetComponent(typeof(Effects)) as Effects);
-		followCamera = (GetComponent(typeof(FollowCamera)) as FollowCamera);
-		planeMover = (GetComponent(typeof(PlaneMover)) as PlaneMover);
-		audioManager = (GameObject.Find("Audio Manager").GetComponent(typeof(AudioManager)) as AudioManager);
+		effects = GetComponent(typeof(Effects)) as Effects;
+		followCamera = GetComponent(typeof(FollowCamera)) as FollowCamera;
+		planeMover = GetComponent(typeof(PlaneMover)) as PlaneMover;
+		audioManager = GameObject.Find("Audio Manager").GetComponent(typeof(AudioManager)) as AudioManager;
 	}
 
 	private void Update()

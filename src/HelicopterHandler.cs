@@ -85,7 +85,7 @@ public class HelicopterHandler : MonoBehaviour
 				return false;
 			}
 			
-			planeMover =  planeObj.GetComponent(typeof(PlaneMover)) as PlaneMover;;
+			planeMover = planeObj.GetComponent(typeof(PlaneMover)) as PlaneMover;
 		 	planeObjTrans = planeObj.transform;
 			return true;
 		}

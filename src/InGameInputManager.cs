@@ -67,8 +67,7 @@ public class InGameInputManager : MonoBehaviour
 	    			switch(touch.phase)
 	    			{
 	    				case TouchPhase.Began:
-			    			bool inJoystickSideBegan = IsPositionInJoystickSide(touch.position);
-			    			if(inJoystickSideBegan)
+			    			if(IsPositionInJoystickSide(touch.position))
 			    			{
 			    				// The start point is anchored only when the stick was not already
 			    				// held. Another finger on the same side does not re-anchor it.
@@ -87,8 +86,7 @@ public class InGameInputManager : MonoBehaviour
 		    			break;
 	    				
 		    			case TouchPhase.Moved:
-			    			bool inJoystickSideMoved = IsPositionInJoystickSide(touch.position);
-			    			if(inJoystickSideMoved)
+			    			if(IsPositionInJoystickSide(touch.position))
 			    			{
 			    				// Both axes are measured in screen heights, so equal finger travel
 			    				// gives equal deflection horizontally and vertically.
@@ -109,8 +107,7 @@ public class InGameInputManager : MonoBehaviour
 			    			break;
 			    			
 						case TouchPhase.Stationary:
-							bool inJoystickSideStationary = IsPositionInJoystickSide(touch.position);
-							if(inJoystickSideStationary)
+							if(IsPositionInJoystickSide(touch.position))
 			    			{
 			    				screenJoystickTouched = true;
 			    				screenJoystickTouchedOnThisFrame = true;

@@ -8,7 +8,7 @@ public class MenuCameraBobber : MonoBehaviour {
 	float midpoint = 2.52f;
     
 	void Start() {
-		float aspect = (float) Screen.width / (float) Screen.height;
+		float aspect = (float) Screen.width / Screen.height;
 		
 		// At or below this aspect ratio, the camera starts 0.7 further back along local z.
 		if(aspect <= 1.3433334f) {

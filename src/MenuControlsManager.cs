@@ -179,10 +179,8 @@ public class MenuControlsManager : MonoBehaviour {
 	}
 	
 	private void UpdateVerticalInvertButtons() {
-		bool invert = true;
-		
 		// The Checked button shows when invert is on, and Unchecked when it is off.
-		btnControlsVerticalInvertChecked.SetActive(Globals.controlSettings.verticalInvert == invert);
+		btnControlsVerticalInvertChecked.SetActive(Globals.controlSettings.verticalInvert);
 		btnControlsVerticalInvertUnchecked.SetActive(!Globals.controlSettings.verticalInvert);
 	}
 	

@@ -370,12 +370,9 @@ public class TPFacebookManager
 
     public static void ShareScore(string caption)
     {		         
-        string link = string.Empty;
-        // The share link is always the Google Play link, whatever the platform.
-        link = FP_APP_LINK_GOOGLE_PLAY;
-
 		var parameters = new Dictionary<string,object>();
-		parameters.Add( "link", link );
+        // The share link is always the Google Play link, whatever the platform.
+		parameters.Add( "link", FP_APP_LINK_GOOGLE_PLAY );
 		parameters.Add( "name", FP_APP_NAME);
 		parameters.Add( "caption", caption);
 		parameters.Add( "picture", FP_APP_IMAGE_URL);

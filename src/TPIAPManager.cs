@@ -152,60 +152,57 @@ public class TPIAPManager  {
 		
 		// loop through and setup the prices
 		foreach(IAPProduct product in products) {
-			string s = product.currencyCode + " ";
-			// The currency prefix is cleared, so each stored price is the store's price string
-			// alone.
-			s = string.Empty;
+			// Each stored price is the store's price string alone, with no currency prefix.
 			switch (product.productId) {
 			case("coin1x"):
 				coin1xIsAvailable = true;
-				coin1xPrice = s + product.price;
+				coin1xPrice = product.price;
 				break;
 			case("coin2x"):
 				coin2xIsAvailable = true;
-				coin2xPrice = s + product.price;
+				coin2xPrice = product.price;
 				break;
 			case("coin3x"):
 				coin3xIsAvailable = true;
-				coin3xPrice = s + product.price;
+				coin3xPrice = product.price;
 				break;
 			case("coin4x"):
 				coin4xIsAvailable = true;
-				coin4xPrice = s + product.price;
+				coin4xPrice = product.price;
 				break;
 			case("coin5x"):
 				coin5xIsAvailable = true;
-				coin5xPrice = s + product.price;
+				coin5xPrice = product.price;
 				break;
 
 			case("gem1x"):
 				gem1xIsAvailable = true;
-				gem1xPrice = s + product.price;
+				gem1xPrice = product.price;
 				break;
 			case("gem2x"):
 				gem2xIsAvailable = true;
-				gem2xPrice = s + product.price;
+				gem2xPrice = product.price;
 				break;
 			case("gem3x"):
 				gem3xIsAvailable = true;
-				gem3xPrice = s + product.price;
+				gem3xPrice = product.price;
 				break;
 			case("gem4x"):
 				gem4xIsAvailable = true;
-				gem4xPrice = s + product.price;
+				gem4xPrice = product.price;
 				break;
 			case("gem5x"):
 				gem5xIsAvailable = true;
-				gem5xPrice = s + product.price;
+				gem5xPrice = product.price;
 				break;
 
 			case("doublecoins"):
 				doublecoinsIsAvailable = true;
-				doublecoinsPrice = s + product.price;
+				doublecoinsPrice = product.price;
 				break;
 			case("removeads"):
 				removeadsIsAvailable = true;
-				removeadsPrice = s + product.price;
+				removeadsPrice = product.price;
 				break;
 			default:
 				break;		

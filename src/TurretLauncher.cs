@@ -157,7 +157,7 @@ public class TurretLauncher : MonoBehaviour {
 		if(this.planeObjTrans == null) {
 			// Looked up once by the selected plane's tag; the cached transform is reused
 			// afterwards.
-			GameObject planeObj = GameObject.FindGameObjectWithTag("Plane" + Globals.selectedPlane.index) as GameObject;
+			GameObject planeObj = GameObject.FindGameObjectWithTag("Plane" + Globals.selectedPlane.index);
 			
 			if(planeObj == null) {
 				return false;

@@ -16,7 +16,7 @@ public class IAP
 	{
 		List<IAPProduct> products = new List<IAPProduct>();
 		for (int i = 0; i < androidSkus.Length; i++)
-			products.Add(new IAPProduct { productId = androidSkus[i], price = "€" + (i + 1) + ".99", currencyCode = "EUR" });
+			products.Add(new IAPProduct { productId = androidSkus[i], price = "€" + (i + 1) + ".99" });
 		completionHandler(products);
 	}
 

@@ -1,5 +1,5 @@
 // Stand-in for the store plug-in's product data.
 public class IAPProduct
 {
-	public string productId, price, currencyCode;
+	public string productId, price;
 }
